@@ -1,0 +1,203 @@
+using System;
+using ceTe.DynamicPDF;
+using ceTe.DynamicPDF.PageElements;
+using System.IO;
+using DeviceHandler.Norm;
+using DeviceHandler.Norm.DPA75C;
+using DeviceHandler.ValueFinder;
+using MultiLanguage;
+using DeviceHandler.Norm.DTLC;
+
+namespace DeviceHandler.Device
+{
+    /// <summary>
+    /// Reports for the dissipation-factor bridge; unlike DPA75C, these have no header flag and no
+    /// test-mode row.
+    /// </summary>
+    public class DTLCReportCreator : IReportCreator
+    {
+        #region properties
+        public TextMode DocTextMode { get; set; }
+        #endregion
+        #region public methods
+
+        public Document CreatePDFDocument(string source, ValueContainer returnContainer)
+		{
+			Document doc = new Document();
+            // set initial Page Zoom to 100%
+            doc.InitialPageZoom = PageZoom.FullPage;
+
+            // mm to DPA  2 points per mm - PageSize 595, 842 - A4
+            Page page = new Page(PageSize.A4);
+            page.Dimensions.SetMargins(70.875f); // 25mm
+            page.Dimensions.BottomMargin -= 10f;
+            doc.Pages.Add(page);
+
+            bool dinLandscape = true;
+
+            string logo = returnContainer.LogoPath;
+            logo = logo.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
+            if (logo.Contains("SOLRETIX"))
+            {
+                dinLandscape = false;
+            }
+            PDFContentGenerator.AddHeaderAndFooter(doc, page, dinLandscape, returnContainer.PDFAuthor);
+            Table2 mainTable = PDFContentGenerator.CreateMainTable(page);
+			PDFContentGenerator.AddLogo(returnContainer.LogoPath, returnContainer.LogoSize, mainTable);
+
+			PDFContentGenerator.AddMainInformation(source, mainTable, Originator.LangHandAss.DissipationFactorMEasuringBridge);
+            INormPDFDocumentMainInfoExtractor normInfosPDFGenerator = PDFDocumentNormCreator(source);
+            if (normInfosPDFGenerator == null)
+                throw new Exception(Originator.LangHandAss.Error4);
+
+            PDFContentGenerator.AddDtlMainInformationDetail(source,mainTable,normInfosPDFGenerator);
+			
+			PDFContentGenerator.AddPerformedByWithWidth9(mainTable);
+
+            // add all overflow rows
+            while (mainTable != null)
+            {
+                page.Elements.Add(mainTable);
+                mainTable = mainTable.GetOverflowRows();
+                if (mainTable != null)
+                {
+                    page = new Page(page.Dimensions);
+                    doc.Pages.Add(page);
+                }
+            }
+
+            if (returnContainer.PrintDoc)
+            {
+                returnContainer.PdfDocument = doc.Draw();
+            }
+			return doc;
+		}
+		
+		/// <summary>
+		/// Returns null for an unknown method, which CreatePDFDocument turns into an exception.
+		/// </summary>
+		private static INormPDFDocumentMainInfoExtractor PDFDocumentNormCreator(string source)
+        {
+            String normMethod = ValueFinder.ValueFinder.GetValue(source, "method");
+            NormDTLC norm = CreateDTLCNormObject(normMethod);
+            return norm;
+        }
+		
+		/// <summary>
+		/// Several method codes share one norm class: "0"/"6", "2"/"7", "5"/"8" and "9"/"10".
+		/// </summary>
+		private static NormDTLC CreateDTLCNormObject(string normMethod)
+        {
+            switch (normMethod)
+            {
+                case "0":
+                    return new DeviceHandler.Norm.DTLC.Default();
+                case "6":
+                    return new DeviceHandler.Norm.DTLC.Default();
+                case "1":
+                    // The true argument is passed to the norm constructor; its meaning lies in the
+                    // norm class.
+                    return new DeviceHandler.Norm.DTLC.IEC60247_2004(true);
+                case "2":
+                case "7":
+                    return new DeviceHandler.Norm.DTLC.ASTMD924_08(true);
+                case "3":
+                    return new DeviceHandler.Norm.DTLC.IEC61620_1998_11();
+                case "4":
+                    return new DeviceHandler.Norm.DTLC.JISC2101_1999();
+                case "5":
+                    return new DeviceHandler.Norm.DTLC.ASTMD1169_2002();
+                case "8":
+                    return new DeviceHandler.Norm.DTLC.ASTMD1169_2002();
+                case "9":
+                    return new DeviceHandler.Norm.DTLC.NBR_12133();
+                case "10":
+                    return new DeviceHandler.Norm.DTLC.NBR_12133();
+            }
+            return null;
+        }
+		
+		private static INormTextDocumentMainInfoExtractor TextDocumentNormCreator(string source)
+        {
+            String normMethod = ValueFinder.ValueFinder.GetValue(source, "method");
+            return CreateDTLCNormObject(normMethod);
+        }
+
+        /// <summary>
+		/// Saves a PDF document to disk
+		/// </summary>
+		/// <remarks>
+		/// Name of the file will be generated by the values of the source string (argument "meas")
+		/// </remarks>
+		/// <param name="source"></param>
+		/// <param name="filePath">the path where the document should saved</param>
+		/// <param name="document">PDF Document which has to be saved</param>
+		public void SavePDFDocumentToFile(string source, string filePath, Document document)
+		{
+			if (filePath != null && filePath.Trim().Length > 0)
+            {
+				FileSaver.SavePDf(source, document, filePath, DocTextMode);
+            }
+		}
+
+		/// <summary>
+		/// Creates a text document with the measurement informations for given
+		/// source which is returned as a single string
+		/// </summary>
+		/// <param name="source">source from device</param>
+		/// <returns>single string containing measurement informations</returns>
+		public string CreateTextDocument(ref string source)
+		{
+			string content = "";
+            TxtContentGenerator.AddMainInformation(ref source, ref content, Originator.LangHandAss.DissipationFactorMEasuringBridge);
+			TxtContentGenerator.AddHr(ref content);
+
+            INormTextDocumentMainInfoExtractor normMainInfosGenerator = TextDocumentNormCreator(source);
+            if (normMainInfosGenerator == null)
+                throw new Exception(Originator.LangHandAss.Error4);
+			
+			TxtContentGenerator.AddDTLMainInformationDetail(source, ref content, normMainInfosGenerator);
+
+			TxtContentGenerator.AddPerformedBy(ref content);
+
+			return content;
+		}
+		
+		
+		
+		/// <summary>
+		/// Saves a text document to a text document
+		/// </summary>
+		/// <remarks>
+		/// Name of the file will be generated by the values of the source string (argument "meas")
+		/// </remarks>
+		/// <param name="source">source from device</param>
+		/// <param name="filePath">the path where the document should saved</param>
+		/// <param name="content">content of the document which should be saved</param>
+		public void SaveTextDocumentToFile(string source,string filePath, string content)
+		{
+			string measurement = ToFileName(ValueFinder.ValueFinder.GetValue(source, "meas"));
+			
+			// The Replace also turns any '/' in filePath into '-'.
+			string filename = (filePath + "\\" + measurement + ".txt").Replace("/", "-");
+		
+			FileSaver.CreateDirectory(filePath);
+			FileSaver.DeleteFile(filename);
+			// Throws FormatException unless "measdt" matches yyyyMMddHHmmss exactly.
+			DateTime dt = DateTime.ParseExact(ValueFinder.ValueFinder.GetValue(source, "measdt"), "yyyyMMddHHmmss", null);
+			// Unlike the DPA75C saver, this one does not set the file's last-write time
+			// afterwards.
+			FileSaver.SaveTxt(filename, content, DocTextMode, dt);
+		}
+
+		private static string ToFileName(string name)
+		{
+			if (name == null)
+				return name;
+			foreach (char c in Path.GetInvalidFileNameChars())
+				name = name.Replace(c, '-');
+			return name;
+		}
+        #endregion
+    }
+}

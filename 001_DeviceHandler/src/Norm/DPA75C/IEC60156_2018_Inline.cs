@@ -1,0 +1,56 @@
+using DeviceHandler.DynamicPDF;
+using MultiLanguage;
+using DeviceHandler.ValueFinder;
+
+
+namespace DeviceHandler.Norm.DPA75C
+{
+    /// <summary>
+    /// Inline variant. The no-stirring lines are always written into rows 0 and 1 after the base
+    /// output, whatever the readonly value.
+    /// </summary>
+    class IEC60156_2018_Inline : IEC60156_1995_Inline
+    {
+        public override void AddStandardSpecific(string source, TableInfo tableInfo)
+        {
+            if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0")
+            {
+                base.AddStandardSpecific(source, tableInfo);
+            }
+
+            // This needs at least two rows in the table, even when the base class added nothing.
+            RowInfo row = tableInfo.Rows[0];
+            row.Cells.Add(new CellInfo(Originator.LangHandAss.StandardSpecific) { Font = PDFContentGenerator.GetBoldFont(), ColumnSpan = 3 });
+            row = tableInfo.Rows[1];
+            row.Cells.Add(new CellInfo(Originator.LangHandAss.WithoutStirring) { ColumnSpan = 3 });
+        }
+
+        /// <summary>
+        /// The pause section contains the title, the first pause and the pause between tests, in
+        /// that order. Each call returns the next free row number.
+        /// </summary>
+        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        {
+            rowNumber = NormDPA75C.PrintPauseTitle(tableInfo, rowNumber);
+            rowNumber = NormDPA75C.PrintFirstPause(source, tableInfo, rowNumber);
+            rowNumber = NormDPA75C.PrintBetweenTestsPause(source, tableInfo, rowNumber);
+            return rowNumber;
+        }
+
+        public override void AddStandardSpecificTxt(ref string source, ref string content)
+        {
+            if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0")
+            {
+                base.AddStandardSpecificTxt(ref source, ref content);
+            }
+
+            // Always appended, including after the base text.
+            content += "\r\n" + Originator.LangHandAss.WithoutStirring + "\r\n\r\n";
+        }
+
+        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        {
+            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+        }
+    }
+}
