@@ -85,8 +85,8 @@ namespace ITSLite.ApplicationLayer
 			this.Protocols = LanguageTranslator.GetAppellation(5200190, "Protocols");
 			this.GbText = LanguageTranslator.GetAppellation(5200138, "Text");
 			this.GbPdf = LanguageTranslator.GetAppellation(5200137, "PDF");
-			this.ProtocolsPdf = LanguageTranslator.GetAppellation(5200167, "Text");
-			this.ProtocolsText = LanguageTranslator.GetAppellation(5200166, "PDF");
+			this.ProtocolsPdf = LanguageTranslator.GetAppellation(5200167, "PDF");
+			this.ProtocolsText = LanguageTranslator.GetAppellation(5200166, "Text");
 			this.Exit = LanguageTranslator.GetAppellation(5200132, "Exit");
 			this.NoDriverFound = LanguageTranslator.GetAppellation(5200133, "No Driver found");
 			this.IncludeLogo = LanguageTranslator.GetAppellation(5200134, "Include Logo in PDF-File");
