@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using DeviceHandler.Calculations;
-using DeviceHandler.Protocol;
-using DeviceHandler.Util;
 using DeviceHandler.DynamicPDF;
 using DeviceHandler.Norm;
 using System.IO;
@@ -12,19 +9,7 @@ using ceTe.DynamicPDF.PageElements.Charting;
 using ceTe.DynamicPDF.PageElements;
 using ceTe.DynamicPDF.Text;
 using ceTe.DynamicPDF;
-using DeviceHandler.Norm.DIN_VDE_0413_1_Language;
-using DeviceHandler.Norm.DIN_VDE_0413_377;
-using DeviceHandler.Norm.DIN_VDE_0413_2_Language;
-using DeviceHandler.Norm.DIN_VDE_0413_3_Language;
-using DeviceHandler.Norm.DIN_VDE_0413_4_Language;
-using DeviceHandler.Norm.DIN_VDE_0413_293;
-using DeviceHandler.Language;
-using LanguageHandAss = Originator.LangHandAss;
-using DeviceHandler.Globals;
 using System.Globalization;
-using Originator;
-using DeviceHandler.Norm.A_24;
-using DeviceHandler.Norm.DIN_Clamp;
 
 namespace DeviceHandler
 {
@@ -40,6 +25,8 @@ namespace DeviceHandler
         private static Font malgunBold;
 
         private const float HeaderFontSize = 10f;
+
+        private static LanguageHandlerAssistant LanguageHandAss { get { return Originator.LangHandAss; } }
 
         internal static bool RightToLeft
         {

@@ -238,6 +238,8 @@ namespace MultiLanguage
         TermCode       = 0,
         StandardText   = 1,
         Normal         = 2,
-        MissingText    = 3
+        MissingText    = 3,
+        None,
+        Debug
     }
 }

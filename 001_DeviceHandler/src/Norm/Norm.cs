@@ -22,6 +22,8 @@ namespace DeviceHandler.Norm
         /// </summary>
         protected abstract float GetMajorTick(string source);
 
+        internal static string GetValue(string source, string variable) { return ValueFinder.ValueFinder.GetValue(source, variable); }
+
         public virtual void AddHeader(string source, Table2 mainTable)
         {
         }

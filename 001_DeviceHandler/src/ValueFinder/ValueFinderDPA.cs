@@ -19,6 +19,7 @@ namespace DeviceHandler.ValueFinder
 		public enum MeasSerXValueTypes { Average, NormError, StandardDeviation, AverageStandardDeviation, MeasurementsNumber, Range };
 		public enum MeasStepValueXTypes { Fail, Voltage, Time, AfterSeconds, RBMClassification };
 		public enum StepX { Voltage, Time };
+		public enum FailTypes { No, Up, Down };
 		#endregion
 
 		/// <summary>

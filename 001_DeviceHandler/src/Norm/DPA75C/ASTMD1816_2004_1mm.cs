@@ -4,7 +4,6 @@ using DeviceHandler.DynamicPDF;
 using ceTe.DynamicPDF.PageElements;
 using ceTe.DynamicPDF;
 using MultiLanguage;
-using ceTe.DynamicPDF.Merger;
 
 
 namespace DeviceHandler.Norm.DPA75C

@@ -7,7 +7,6 @@ using ceTe.DynamicPDF.PageElements.Charting.Axes;
 using ceTe.DynamicPDF;
 using DeviceHandler;
 using MultiLanguage;
-using ceTe.DynamicPDF.Merger;
 
 namespace DeviceHandler.Norm.DPA75C
 {

@@ -2,7 +2,6 @@ using System;
 using ceTe.DynamicPDF;
 using DeviceHandler;
 using ceTe.DynamicPDF.PageElements;
-using ceTe.DynamicPDF.Merger;
 using ceTe.DynamicPDF.PageElements.Charting.Axes;
 using ceTe.DynamicPDF.PageElements.Charting.Series;
 using ceTe.DynamicPDF.PageElements.Charting;

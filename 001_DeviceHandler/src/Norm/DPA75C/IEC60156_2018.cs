@@ -1,5 +1,4 @@
 using MultiLanguage;
-using UnitConverter;
 using DeviceHandler.DynamicPDF;
 using DeviceHandler.ValueFinder;
 

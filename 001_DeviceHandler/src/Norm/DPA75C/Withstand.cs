@@ -6,7 +6,7 @@ using ceTe.DynamicPDF;
 using ceTe.DynamicPDF.PageElements.Charting;
 using DeviceHandler.DynamicPDF;
 using DeviceHandler.ValueFinder;
-using Originator;
+using static DeviceHandler.Originator;
 
 namespace DeviceHandler.Norm.DPA75C
 {
