@@ -32,10 +32,14 @@ namespace ITSLite.Tests
             return string.Join("\n", lines) + "\n";
         }
 
-        public const string Dtlc = "[UpdMeas]\nmeas=Bridge 1\nmeasdt=20240102030405\nmethod=0\ninstrname=DTL C\n" +
+        public const string Dtlc = "[UpdMeas]\nmeas=Bridge 1\nmeasdt=20240315143000\nmethod=1\ninstrname=DTL C\n" +
             "fwversion=2.0\nserialno=DT99\nprobenr=P-7\nreadonly=1\nnorm=IEC 60247\ncelltype=1\ncellname=Cell A\n" +
-            "cellserialnbr=C1\ncellcalib=20230101\ntemperature=900\ntempunit=0\nstopcause=0\nmeasser=2\n" +
-            "MeasSer0Step0=1/50/2000/0.00123/2.2/60/1\nMeasSer1Step0=1/50/2000/0.00130/2.2/60/1\n";
+            "cellserialnbr=C1\ncellcalib=20230101120000\ncellconstant=60\ntemperature=900\ntempunit=0\nstopcause=0\nmeasser=2\nallevaluation=0\nstep0=1/2000/90/0/0/50/0\n" +
+            "allaverage=0.00126\nallaveragetd1=0.00126\nallaveragetd2=0.0013\nallaveragetd_frequ1=50\nallaveragetd_frequ2=60\nallaverageer=2.2\n" +
+            "MeasSer0=0.00123/1/2.2/1/1e12/1/1e12/1e12/1/50/0.00123/1/60/0.0013/1\n" +
+            "MeasSer1=0.00130/1/2.2/1/1e12/1/1e12/1e12/1/50/0.00130/1/60/0.0014/1\n" +
+            "measser0step0=0.00123/2.2/1e12/1e12/2000/90/50/0/0/90/0/1/20240315143000/50/0.00123/60/0.0013\n" +
+            "measser1step0=0.00130/2.2/1e12/1e12/2000/90/50/0/0/90/0/1/20240315143000/50/0.00130/60/0.0014\n";
 
         /// <summary>A path in the Windows form the code joins with "\\", mapped back by MONO_IOMAP.</summary>
         public static string NewFolder()
@@ -50,7 +54,7 @@ namespace ITSLite.Tests
         public static string PdfText(string file)
         {
             using (var pdf = PdfDocument.Open(file))
-                return string.Join("\n", pdf.GetPages().Select(p => string.Join(" ", p.GetWords().Select(w => w.Text))));
+                return string.Join("\f", pdf.GetPages().Select(p => string.Join(" ", p.GetWords().Select(w => w.Text))));
         }
     }
 
@@ -89,6 +93,78 @@ namespace ITSLite.Tests
             Assert.Contains("Lab Tester", PdfDocument.Open(report[2]).Information.Author);
             Assert.Contains("DPA 75C", report[1]);
             Assert.Contains("SN4711", report[1]);
+        }
+    
+        [Fact]
+        public void DpaInlineReport()
+        {
+            var report = MakeReports(Records.Dpa("7"), new DPA75InlineReportCreator());
+            Assert.Contains("Breakdown tester", report[0]);
+            Assert.Contains("Filling 2", report[0]);
+            Assert.Contains("Filling 2", report[1]);
+        }
+
+        [Fact]
+        public void DtlcReport()
+        {
+            var report = MakeReports(Records.Dtlc, new DTLCReportCreator());
+            Assert.Contains("Dissipation factor measuring bridge", report[0]);
+            Assert.Contains("DT99", report[0]);
+            Assert.Contains("Tan Delta [e-3]", report[0]);
+            Assert.Contains("Dissipation factor measuring bridge", report[1]);
+        }
+
+        [Fact]
+        public void ReportOverOnePageFlowsOnto()
+        {
+            var report = MakeReports(Records.Dpa("2", 9), new DPA75CReportCreator());
+            var pages = report[0].Split('\f');
+            Assert.Equal(3, pages.Length);
+            Assert.Contains("Page 2", pages[1]);
+            Assert.Contains("Filling 9", pages[1]);
+        }
+
+        [Fact]
+        public void UnknownMethodGivesError4()
+        {
+            string record = Records.Dpa("99");
+            var container = new ValueContainer { PDFFilePath = "unused", LogoPath = "x" };
+            foreach (var creator in new IReportCreator[] { new DPA75CReportCreator(), new DPA75InlineReportCreator(), new DTLCReportCreator() })
+            {
+                Assert.Equal(Originator.LangHandAss.Error4, Assert.Throws<Exception>(() => creator.CreatePDFDocument(record, container)).Message);
+                Assert.Equal(Originator.LangHandAss.Error4, Assert.Throws<Exception>(() => creator.CreateTextDocument(ref record)).Message);
+            }
+        }
+
+        [Fact]
+        public void GetValueMatchesWholeKeysOfAnyCase()
+        {
+            string record = "[UpdMeas]\nxmeas=wrong\nMEAS=Oil\nmeasdt=2024";
+            Assert.Equal("Oil", DeviceHandler.ValueFinder.ValueFinder.GetValue(record, "meas"));
+            Assert.Equal("2024", DeviceHandler.ValueFinder.ValueFinder.GetValue(record, "MeasDT"));
+            Assert.Equal(string.Empty, DeviceHandler.ValueFinder.ValueFinder.GetValue(record, "norm"));
+        }
+
+        [Fact]
+        public void FileNamesTurnSlashesIntoDashes()
+        {
+            string dir = Records.NewFolder();
+            var container = new ValueContainer { PDFFilePath = Records.Windows(dir), TxtFilePath = Records.Windows(dir), LogoPath = "x" };
+            Originator.CreateNewPdfDocument(Records.Dpa(meas: "A\\B/C"), ref container, new DPA75CReportCreator());
+            Originator.CreateNewTextDocument(Records.Dpa(meas: "A/B"), ref container, new DPA75CReportCreator());
+            Assert.True(File.Exists(Path.Combine(dir, "A-B-C.pdf")));
+            Assert.True(File.Exists(Path.Combine(dir, "A-B.txt")));
+        }
+
+        [Fact]
+        public void ServiceLoggerAppendsLines()
+        {
+            string dir = Records.NewFolder();
+            Assert.Throws<DeviceHandler.DeviceHandlerException.CanNotWriteFileException>(() => ServiceLogger.LogString(Records.Windows(dir), "first"));
+            Directory.CreateDirectory(Path.Combine(dir, "log"));
+            ServiceLogger.LogString(Records.Windows(dir), "first");
+            ServiceLogger.LogString(Records.Windows(dir), "second");
+            Assert.Equal("first\r\nsecond\r\n", File.ReadAllText(Path.Combine(dir, "log", "ServiceLog.txt")));
         }
     }
 }
