@@ -41,15 +41,12 @@ namespace ITSLite.Tests
             "measser0step0=0.00123/2.2/1e12/1e12/2000/90/50/0/0/90/0/1/20240315143000/50/0.00123/60/0.0013\n" +
             "measser1step0=0.00130/2.2/1e12/1e12/2000/90/50/0/0/90/0/1/20240315143000/50/0.00130/60/0.0014\n";
 
-        /// <summary>A path in the Windows form the code joins with "\\", mapped back by MONO_IOMAP.</summary>
         public static string NewFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "its-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }
-
-        public static string Windows(string path) { return path.Replace('/', '\\'); }
 
         public static string PdfText(string file)
         {
@@ -71,7 +68,7 @@ namespace ITSLite.Tests
             string dir = Records.NewFolder();
             var container = new ValueContainer
             {
-                PDFFilePath = Records.Windows(dir), TxtFilePath = Records.Windows(dir),
+                PDFFilePath = dir, TxtFilePath = dir,
                 LogoPath = "solretixBanner.bmp", PDFAuthor = "Lab Tester"
             };
             Originator.CreateNewPdfDocument(record, ref container, creator);
@@ -149,7 +146,7 @@ namespace ITSLite.Tests
         public void FileNamesTurnSlashesIntoDashes()
         {
             string dir = Records.NewFolder();
-            var container = new ValueContainer { PDFFilePath = Records.Windows(dir), TxtFilePath = Records.Windows(dir), LogoPath = "x" };
+            var container = new ValueContainer { PDFFilePath = dir, TxtFilePath = dir, LogoPath = "x" };
             Originator.CreateNewPdfDocument(Records.Dpa(meas: "A\\B/C"), ref container, new DPA75CReportCreator());
             Originator.CreateNewTextDocument(Records.Dpa(meas: "A/B"), ref container, new DPA75CReportCreator());
             Assert.True(File.Exists(Path.Combine(dir, "A-B-C.pdf")));
@@ -160,10 +157,10 @@ namespace ITSLite.Tests
         public void ServiceLoggerAppendsLines()
         {
             string dir = Records.NewFolder();
-            Assert.Throws<DeviceHandler.DeviceHandlerException.CanNotWriteFileException>(() => ServiceLogger.LogString(Records.Windows(dir), "first"));
+            Assert.Throws<DeviceHandler.DeviceHandlerException.CanNotWriteFileException>(() => ServiceLogger.LogString(dir, "first"));
             Directory.CreateDirectory(Path.Combine(dir, "log"));
-            ServiceLogger.LogString(Records.Windows(dir), "first");
-            ServiceLogger.LogString(Records.Windows(dir), "second");
+            ServiceLogger.LogString(dir, "first");
+            ServiceLogger.LogString(dir, "second");
             Assert.Equal("first\r\nsecond\r\n", File.ReadAllText(Path.Combine(dir, "log", "ServiceLog.txt")));
         }
     }

@@ -24,15 +24,11 @@ namespace DeviceHandler
 
             }
 
-            // A backslash in the measurement name would act as a folder separator, so it becomes
-            // "-".
-            savedFileName = savedFileName.Replace("\\", "-");
+            // A backslash or slash in the measurement name would act as a folder separator, so it
+            // becomes "-".
+            savedFileName = savedFileName.Replace("\\", "-").Replace("/", "-");
 
             directoryAndFile = savePdfAt + "\\"  + savedFileName + ".pdf";
-
-            // This runs on the joined path, so a "/" in the folder as well as in the name turns
-            // into "-".
-            directoryAndFile = directoryAndFile.Replace("/", "-");
       
             // This throws FormatException before any file is written unless "measdt" is exactly 14
             // digits in this pattern.

@@ -262,9 +262,7 @@ namespace DeviceHandler.Device
             // Replaces invalid file name characters in the measurement name with '-'; a missing
             // name stays null and becomes an empty string when concatenated.
             String measurement = ToFileName(ValueFinder.ValueFinder.GetValue(source, "meas"));
-            // The Replace also turns any '/' in filePath into '-', not only those in the
-            // measurement name.
-            string filename = (filePath + "\\" + measurement + ".txt").Replace("/", "-");
+            string filename = filePath + "\\" + measurement + ".txt";
             
             FileSaver.CreateDirectory(filePath);
             // Deletes any earlier file with this name first, so the new report replaces it.

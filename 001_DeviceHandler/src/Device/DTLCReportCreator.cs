@@ -178,8 +178,7 @@ namespace DeviceHandler.Device
 		{
 			string measurement = ToFileName(ValueFinder.ValueFinder.GetValue(source, "meas"));
 			
-			// The Replace also turns any '/' in filePath into '-'.
-			string filename = (filePath + "\\" + measurement + ".txt").Replace("/", "-");
+			string filename = filePath + "\\" + measurement + ".txt";
 		
 			FileSaver.CreateDirectory(filePath);
 			FileSaver.DeleteFile(filename);

@@ -83,7 +83,7 @@ namespace ITSLite.ApplicationLayer
 			// The language handler is initialised after the paths and logo are set but before any
 			// report is built. If it fails, nothing is created or printed and no error is shown
 			// here.
-			if (!Originator.InitializeLanguageHandler(language, MultiLanguage.TextMode.DocNormalTextMode))
+			if (!Originator.InitializeLanguageHandler(language, MultiLanguage.TextMode.Normal))
 			{
 				return;
 			}

@@ -63,7 +63,7 @@ namespace ITSLite.ApplicationLayer
 		/// <param name="e">
 		/// The e.
 		/// </param>
-		public void LogError(string msg, Exception e)
+		public void LogError(string msg, Exception e = null)
 		{
 			// Unlike the other methods, errors are logged even when msg is null or empty, so the
 			// exception is never dropped.

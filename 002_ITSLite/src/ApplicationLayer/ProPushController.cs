@@ -125,7 +125,7 @@ namespace ITSLite.ApplicationLayer
         {
             try
             {
-                LangHandlerAssist = new LanguageHandlerAssistant(Settings.Default.language, MultiLanguage.TextMode.Join);
+                LangHandlerAssist = new LanguageHandlerAssistant(Settings.Default.language, MultiLanguage.TextMode.Normal);
             }
             catch(Exception e)
             {
@@ -163,9 +163,9 @@ namespace ITSLite.ApplicationLayer
         {
             if(informUser)
             {
-                // In Service text mode, tray notices are suppressed. An empty message is replaced
+                // In MissingText mode, tray notices are suppressed. An empty message is replaced
                 // with the "new file but no action" text so the user never sees a blank balloon.
-                if(LangHandlerAssist.LanguageTranslator.CurrentTextMode != MultiLanguage.TextMode.Service)
+                if(LangHandlerAssist.LanguageTranslator.CurrentTextMode != MultiLanguage.TextMode.MissingText)
                 {
                     if(msg == null || msg.Trim().Length == 0)
                         msg = LangHandlerAssist.NewFileButNoAction;
@@ -324,7 +324,7 @@ namespace ITSLite.ApplicationLayer
         {
             // Rebuilds the translator from the current language setting, so the tray text follows
             // a language change made in the options.
-            LangHandlerAssist = new LanguageHandlerAssistant(Settings.Default.language, MultiLanguage.TextMode.Join);
+            LangHandlerAssist = new LanguageHandlerAssistant(Settings.Default.language, MultiLanguage.TextMode.Normal);
 
             if(trayView != null)
                 trayView.Init();
@@ -342,7 +342,7 @@ namespace ITSLite.ApplicationLayer
                 trayView.ShowInfo(msg, timeout);
         }
 
-        public void ShowErrorInfo(string msg, Exception e)
+        public void ShowErrorInfo(string msg, Exception e = null)
         {
             LogError(msg, e);
         }
@@ -561,8 +561,8 @@ namespace ITSLite.ApplicationLayer
             ShowInfo(LangHandlerAssist.StartTest);
             switch(LangHandlerAssist.LanguageTranslator.CurrentTextMode)
             {
-                case MultiLanguage.TextMode.Join:
-                    // Join, Code and English modes each process every sample protocol in the
+                case MultiLanguage.TextMode.Normal:
+                    // Normal, TermCode and StandardText modes each process every sample protocol in the
                     // configured language, each through a new processor.
                     foreach(string protocol in testProtocols)
                     {
@@ -570,25 +570,25 @@ namespace ITSLite.ApplicationLayer
                         protHandler.ProcessDeviceOutput(protocol, true, settings.language);
                     }
                     break;
-                case MultiLanguage.TextMode.Code:
+                case MultiLanguage.TextMode.TermCode:
                     foreach(string protocol in testProtocols)
                     {
                         var protHandler = new DeviceProtocolProcessor(this);
                         protHandler.ProcessDeviceOutput(protocol, true, settings.language);
                     }
                     break;
-                case MultiLanguage.TextMode.English:
+                case MultiLanguage.TextMode.StandardText:
                     foreach(string protocol in testProtocols)
                     {
                         var protHandler = new DeviceProtocolProcessor(this);
                         protHandler.ProcessDeviceOutput(protocol, true, settings.language);
                     }
 
-                    var devAsst = new DeviceHandler.LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.English);
-                    var langAsst = new LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.English);
+                    var devAsst = new DeviceHandler.LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
+                    var langAsst = new LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
 
                     break;
-                case MultiLanguage.TextMode.Service:
+                case MultiLanguage.TextMode.MissingText:
                     List<string> languages = LanguageHandler.GetLanguages();
                     foreach(string language in languages)
                         new DeviceProtocolProcessor(this).ProcessDeviceOutput(testProtocols[0], true, language);
