@@ -72,7 +72,13 @@ namespace ceTe.DynamicPDF
             return new XFont(FaceName, size <= 0 ? 12 : size);
         }
 
-        internal static readonly XGraphics Measure = XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards);
+        private static readonly XGraphics Measure = XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards);
+
+        /// <summary>Width of a text; the measuring context is shared by the threads that make reports.</summary>
+        internal static double Width(string text, XFont font)
+        {
+            lock (Measure) return Measure.MeasureString(text, font).Width;
+        }
 
         /// <summary>Splits text into the lines that fit into width (words are not broken).</summary>
         internal static List<string> Wrap(string text, XFont font, float width)
@@ -84,7 +90,7 @@ namespace ceTe.DynamicPDF
                 foreach (var word in paragraph.Split(' '))
                 {
                     string candidate = line == null ? word : line + " " + word;
-                    if (line != null && Measure.MeasureString(candidate, font).Width > width)
+                    if (line != null && Width(candidate, font) > width)
                     {
                         lines.Add(line);
                         line = word;

@@ -40,7 +40,7 @@ namespace ceTe.DynamicPDF.PageElements
         public float GetLineTextWidth(int line)
         {
             var font = Font.ToXFont(FontSize);
-            return (float)Font.Measure.MeasureString(Font.Wrap(Text, font, Width)[line], font).Width;
+            return (float)DynamicPDF.Font.Width(Font.Wrap(Text, font, Width)[line], font);
         }
 
         internal override float GetHeight(float width) { return Height; }
