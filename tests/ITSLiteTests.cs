@@ -74,8 +74,8 @@ namespace ITSLite.Tests
             settings.language = "English";
             settings.SplitPath = splitPath;
             settings.print = print;
-            // Mono reaches named printers through CUPS only: the default printer stands in.
-            settings.printDefault = string.Empty;
+            // A CUPS queue of this name (README): Mono knows printers through CUPS only.
+            settings.printDefault = "Office";
         }
 
         public static void WaitFor(Func<bool> condition, string what, int seconds = 90)
@@ -153,7 +153,7 @@ namespace ITSLite.Tests
         {
             WaitForDevice();
             RunningProgram.UseSettings(true, true);
-            string printer = Path.Combine(Path.GetTempPath(), "ITSLite-printer", "default");
+            string printer = Path.Combine(Path.GetTempPath(), "ITSLite-printer", "Office");
             int printed = Files(printer).Length;
             File.WriteAllText(Path.Combine(RunningProgram.Device, "push", "new.txt"), Records.Dpa(meas: "Pushed"));
             string folder = Path.Combine(RunningProgram.Root, "txt", "DPA 75C - SN4711");
