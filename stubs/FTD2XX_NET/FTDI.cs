@@ -81,7 +81,7 @@ namespace FTD2XX_NET
         public FT_STATUS GetSerialNumber(out string serialNumber)
         {
             serialNumber = serial;
-            return IsOpen ? FT_STATUS.FT_OK : FT_STATUS.FT_DEVICE_NOT_OPENED;
+            return OpenStatus();
         }
 
         private FT_STATUS OpenStatus() { return IsOpen ? FT_STATUS.FT_OK : FT_STATUS.FT_DEVICE_NOT_OPENED; }
@@ -129,7 +129,7 @@ namespace FTD2XX_NET
             data = waiting ?? string.Empty;
             waiting = null;
             bytesRead = (uint)data.Length;
-            return IsOpen ? FT_STATUS.FT_OK : FT_STATUS.FT_DEVICE_NOT_OPENED;
+            return OpenStatus();
         }
     }
 }
