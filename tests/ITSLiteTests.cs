@@ -94,6 +94,27 @@ namespace ITSLite.Tests
                 return new StreamReader(stream).ReadToEnd();
         }
 
+        /// <summary>Waits for the tray's balloon notice with this text (Mono shows it as a form).</summary>
+        public static void WaitForNotice(string text)
+        {
+            var tray = Tray;
+            WaitFor(() => (bool)tray.Invoke(new Func<bool>(() => Application.OpenForms.Cast<Form>()
+                .Any(f => f.GetType().Name == "BalloonWindow" && f.Text == text))), "the notice " + text, 10);
+        }
+
+        /// <summary>The tray menu's entry reached through these texts, as a user clicks through it.</summary>
+        public static ToolStripItem MenuItem(params string[] texts)
+        {
+            ToolStripItemCollection items = Tray.cmsInfo.Items;
+            ToolStripItem item = null;
+            foreach (string text in texts)
+            {
+                item = items.Cast<ToolStripItem>().Single(i => i.Text == text);
+                items = (item as ToolStripMenuItem)?.DropDownItems;
+            }
+            return item;
+        }
+
         /// <summary>Closes the message box the program shows and returns its text.</summary>
         public static string AnswerMessageBox()
         {
@@ -252,6 +273,118 @@ namespace ITSLite.Tests
             var report = Process("[UpdDevInfo]\nserialno=WRONG\n" + Records.Dpa(meas: "Filtered"));
             Assert.Contains("SN4711", report[0]);
             Assert.DoesNotContain("WRONG", report[0]);
+        }
+
+        [Fact]
+        public void GermanSavedInTheOptionsTurnsMenuAndReportsGerman()
+        {
+            RunningProgram.UseSettings(false, false);
+            var controller = RunningProgram.Controller;
+            var tray = RunningProgram.Tray;
+            Settings.Default.language = "Deutsch";
+            try
+            {
+                tray.Invoke(new Action(controller.RefreshSystemTray));
+                Assert.Equal("Optionen", tray.cmsInfo.Items[0].Text);
+                // As the device threads hand a record on: in the saved language.
+                new DeviceProtocolProcessor(controller).ProcessDeviceOutput(Records.Dpa(meas: "Deutsch"), false, Settings.Default.language);
+                Assert.Contains("Durchschlagprüfgerät", File.ReadAllText(Path.Combine(RunningProgram.Root, "txt", "Deutsch.txt")));
+            }
+            finally
+            {
+                RunningProgram.UseSettings(false, false);
+                tray.Invoke(new Action(controller.RefreshSystemTray));
+            }
+            Assert.Equal("Options", tray.cmsInfo.Items[0].Text);
+        }
+
+        [Fact]
+        public void ServiceModeMenuChoosesTextModeAndRunsTheSampleRecords()
+        {
+            var controller = RunningProgram.Controller;
+            var tray = RunningProgram.Tray;
+            var mode = typeof(ProPushController).GetProperty("ProgramMode");
+            // As Program.Main starts it for "/service"; in Service mode nothing goes to the printer.
+            mode.SetValue(controller, ProPushController.ProgramRunMode.Service);
+            RunningProgram.UseSettings(false, true);
+            // Each report that goes to the printer leaves one log line.
+            Func<int> logged = () => RunningProgram.Log().Split('\n').Count(line => line.Contains(controller.LangHandlerAssist.Printing));
+            try
+            {
+                tray.Invoke(new Action(tray.Init));
+                tray.Invoke(new Action(RunningProgram.MenuItem("Test run").PerformClick));
+                Assert.Contains("Service test DPA.pdf", Files(Path.Combine(RunningProgram.Root, "pdf")));
+                Assert.Contains("Service test DTL.txt", Files(Path.Combine(RunningProgram.Root, "txt")));
+
+                Assert.All(new[] { "Normal", "Standard Text", "Term Code" }, text => Assert.NotNull(RunningProgram.MenuItem(text)));
+                tray.Invoke(new Action(RunningProgram.MenuItem("Missing Text").PerformClick));
+                Assert.Equal(MultiLanguage.TextMode.MissingText, controller.LangHandlerAssist.LanguageTranslator.CurrentTextMode);
+                int before = logged();
+                var languages = MultiLanguage.LanguageHandler.GetLanguages().ToArray();
+                tray.Invoke(new Action(RunningProgram.MenuItem("Test run").PerformClick));
+                Assert.Equal(before + languages.Length, logged());
+                // The options still offer every language.
+                Assert.Equal(languages, MultiLanguage.LanguageHandler.GetLanguages());
+                Assert.Equal("English", Settings.Default.language);
+            }
+            finally
+            {
+                mode.SetValue(controller, ProPushController.ProgramRunMode.Normal);
+                controller.LangHandlerAssist.LanguageTranslator.CurrentTextMode = MultiLanguage.TextMode.Normal;
+                tray.Invoke(new Action(tray.Init));
+                RunningProgram.UseSettings(false, false);
+            }
+        }
+
+        [Fact]
+        public void ClearLogDeletesTheLogAndTheNextLineStartsANewOne()
+        {
+            WaitForDevice();
+            var controller = RunningProgram.Controller;
+            string before = RunningProgram.Log();
+            var texts = controller.LangHandlerAssist;
+            RunningProgram.Tray.Invoke(new Action(RunningProgram.MenuItem(texts.HandlerLog, texts.ClearLog).PerformClick));
+            Assert.False(File.Exists(RunningProgram.LogFile));
+            RunningProgram.WaitForNotice(texts.ClearedLog);
+            controller.LogInfo("First line after clearing");
+            string after = RunningProgram.Log();
+            Assert.DoesNotContain("ITS Lite started at", after);
+            Assert.Contains("First line after clearing", after);
+            // The other tests read the program's earlier lines.
+            File.WriteAllText(RunningProgram.LogFile, before + after);
+        }
+
+        [Fact]
+        public void AboutShowsTheProgramVersion()
+        {
+            var controller = RunningProgram.Controller;
+            var tray = RunningProgram.Tray;
+            tray.Invoke(new Action(RunningProgram.MenuItem(controller.LangHandlerAssist.About).PerformClick));
+            var about = (InfoView)tray.Invoke(new Func<InfoView>(() => Application.OpenForms.OfType<InfoView>().Single(f => f.Visible)));
+            var name = (Label)RunningProgram.Field(typeof(InfoView), "lblSoftwarName", about);
+            Assert.Equal("ITS Lite Version: " + System.Reflection.Assembly.GetEntryAssembly().GetName().Version, name.Text);
+            Assert.Equal(controller.LangHandlerAssist.About, about.Text);
+            tray.Invoke(new Action(about.Close));
+        }
+
+        [Fact]
+        public void OpenLogAndProtocolsSayWhatIsMissing()
+        {
+            WaitForDevice();
+            var controller = RunningProgram.Controller;
+            var tray = RunningProgram.Tray;
+            var texts = controller.LangHandlerAssist;
+            string log = RunningProgram.Log();
+            File.Delete(RunningProgram.LogFile);
+            tray.Invoke(new Action(RunningProgram.MenuItem(texts.HandlerLog, texts.OpenLog).PerformClick));
+            RunningProgram.WaitForNotice("No logfile found.");
+            File.WriteAllText(RunningProgram.LogFile, log + (File.Exists(RunningProgram.LogFile) ? RunningProgram.Log() : ""));
+
+            string missing = Path.Combine(RunningProgram.Root, "no such folder");
+            Settings.Default.pdfPath = missing;
+            tray.BeginInvoke(new Action(RunningProgram.MenuItem(texts.Protocols, texts.ProtocolsPdf).PerformClick));
+            Assert.Contains("Directory " + missing + " does not Exist!", RunningProgram.AnswerMessageBox());
+            RunningProgram.UseSettings(false, false);
         }
     }
 }

@@ -589,7 +589,7 @@ namespace ITSLite.ApplicationLayer
 
                     break;
                 case MultiLanguage.TextMode.MissingText:
-                    List<string> languages = LanguageHandler.GetLanguages();
+                    List<string> languages = new List<string>(LanguageHandler.GetLanguages());
                     foreach(string language in languages)
                         new DeviceProtocolProcessor(this).ProcessDeviceOutput(testProtocols[0], true, language);
 
