@@ -122,6 +122,39 @@ namespace ITSLite.Tests
         }
 
         [Fact]
+        public void InlineIec2018ReportNotReadOnlyNamesStirringOnce()
+        {
+            var report = MakeReports(Records.Dpa("12").Replace("readonly=1", "readonly=0"), new DPA75InlineReportCreator());
+            Assert.Single(report[0].Split(new[] { "Without Stirrer" }, StringSplitOptions.None).Skip(1));
+            Assert.Single(report[1].Split(new[] { "Without Stirrer" }, StringSplitOptions.None).Skip(1));
+        }
+
+        [Fact]
+        public void MissingOrShortValuesInARecordReadAsZero()
+        {
+            string record = Records.Dpa().Replace("MeasSer0Value2=40000/0\n", "").Replace("MeasSer1Value1=40000/0", "MeasSer1Value1=40000")
+                .Replace("MeasSer1=3/0/41000/1200/2.5/3000", "MeasSer1=3/0");
+            var report = MakeReports(record, new DPA75CReportCreator());
+            Assert.Contains("Filling 2", report[0]);
+            Assert.Contains("Filling 2", report[1]);
+            Assert.Equal(new DateTime(2024, 3, 15, 14, 30, 0).ToString("g"),
+                DeviceHandler.ValueFinder.ValueFinder.GetDateAsString("150324143000", DeviceHandler.ValueFinder.ValueFinder.DateTimeFormat.ddMMyyHHmm));
+        }
+
+        [Fact]
+        public void ReportTextsFollowEachThreadsLanguageAndTextMode()
+        {
+            var other = new System.Threading.Thread(() => Originator.InitializeLanguageHandler("Deutsch", TextMode.Normal));
+            other.Start();
+            other.Join();
+            Assert.True(Originator.InitializeLanguageHandler("Deutsch", TextMode.Normal));
+            Assert.Equal("Seite", Originator.LangHandAss.Page);
+            Assert.True(Originator.InitializeLanguageHandler("Deutsch", TextMode.TermCode));
+            Assert.Equal("5200001", Originator.LangHandAss.Page);
+            Originator.InitializeLanguageHandler("English", TextMode.Normal);
+        }
+
+        [Fact]
         public void UnknownMethodGivesError4()
         {
             string record = Records.Dpa("99");

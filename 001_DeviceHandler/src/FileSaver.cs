@@ -52,10 +52,12 @@ namespace DeviceHandler
             try
             {
                 
-                StreamWriter txt = new StreamWriter(filePath);
-                txt.Write(newContend);
-                txt.Flush();
-                txt.Close();
+                using (StreamWriter txt = new StreamWriter(filePath))
+                {
+                    txt.Write(newContend);
+                    txt.Flush();
+                    txt.Close();
+                }
                 FileSaver.SetFileModificationDateTo(filePath, modificationDate);
             }
             catch

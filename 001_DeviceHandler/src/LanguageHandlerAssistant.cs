@@ -152,17 +152,12 @@ namespace DeviceHandler
             // The ids from here on are not contiguous with the block above; adding a label means
             // picking an id the language files actually hold.
             WithoutStirring = LanguageTranslator.GetAppellation(5200192, "Without Stirrer");
-            // SingleMeasurement is a static property, so every instance writes to the same value
-            // and the most recently built language wins for all threads.
             SingleMeasurement = LanguageTranslator.GetAppellation(5200193, "Single Measurment");
             // This id and the one for UserDefined come from another range than the 52000xx report
             // labels.
             IsolationType = LanguageTranslator.GetAppellation(6001331, "Type of insulating fluid");
             UserDefined = LanguageTranslator.GetAppellation(6000009, "User-defined measurement");
-            // QuickTest reuses the id given to SingleMeasurement just above; both receive the same
-            // translated text whenever that id exists in the language file, and their fallbacks
-            // differ only when it does not.
-            QuickTest = LanguageTranslator.GetAppellation(5200193, "Quick test");
+            QuickTest = LanguageTranslator.GetAppellation(5200195, "Quick test");
             NodeVoltageOutsideTolerance = LanguageTranslator.GetAppellation(5200194,
                 "Measured values with (*): Output voltage outside the tolerance range.");
             TestModeActive = LanguageTranslator.GetAppellation(5200196, "Test Mode is active");
@@ -294,11 +289,7 @@ namespace DeviceHandler
         public string Error5 { get; private set; }
         #endregion
         public string WithoutStirring { get; private set; }
-        /// <summary>
-        /// Static, unlike its neighbours: it is shared by all instances and assigned again by each
-        /// constructor.
-        /// </summary>
-        public static string SingleMeasurement { get; private set; }
+        public string SingleMeasurement { get; private set; }
         public string IsolationType { get; private set; }
         public string UserDefined { get; private set; }
         public string QuickTest { get; private set; }

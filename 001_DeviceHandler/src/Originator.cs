@@ -19,11 +19,12 @@ namespace DeviceHandler
         [ThreadStatic]
         public static LanguageHandlerAssistant LangHandAss;
         /// <summary>
-        /// Not ThreadStatic, so it is shared across threads while LangHandAss is per thread; a
-        /// second thread asking for the same language finds _language already set but its own
-        /// LangHandAss still null, which the null check below covers.
+        /// The language and text mode of this thread's LangHandAss, ThreadStatic like it.
         /// </summary>
+        [ThreadStatic]
         static string _language;
+        [ThreadStatic]
+        static TextMode _textMode;
 
         /// <summary>
         /// Init the Language-Object
@@ -38,12 +39,12 @@ namespace DeviceHandler
             if (currMode == TextMode.None)
                 return false;
 
-            // The assistant is rebuilt only when the language changes or none exists yet; a call
-            // with the same language but another text mode keeps the old instance and its old
-            // mode.
-            if (LangHandAss == null || string.IsNullOrEmpty(_language) || language != _language)
+            // The assistant is rebuilt only when the language or the text mode changes or none
+            // exists yet.
+            if (LangHandAss == null || string.IsNullOrEmpty(_language) || language != _language || currMode != _textMode)
             {// Languagehandler not initialized yet
                 _language = language;
+                _textMode = currMode;
                 LangHandAss = new LanguageHandlerAssistant(language, currMode);
             }
             return true;

@@ -147,10 +147,10 @@ namespace ceTe.DynamicPDF.PageElements.Charting
 
             if (yAxis.MajorGridLines != null && yAxis.MajorGridLines.Visible && yAxis.Interval > 0)
                 for (float v = min; v <= max + 0.001f; v += yAxis.Interval)
-                    g.DrawLine(new XPen(yAxis.MajorGridLines.Color.Value, 0.3), plotLeft, py(v), plotLeft + plotWidth, py(v));
+                    g.DrawLine(new XPen(yAxis.MajorGridLines.Color.Value, yAxis.MajorGridLines.LineWidth), plotLeft, py(v), plotLeft + plotWidth, py(v));
             if (xAxis != null && xAxis.MinorGridLines != null && xAxis.MinorGridLines.Visible)
                 for (int i = 0; i < count; i++)
-                    g.DrawLine(new XPen(xAxis.MinorGridLines.Color.Value, 0.3), px(i), plotTop, px(i), plotTop + plotHeight);
+                    g.DrawLine(new XPen(xAxis.MinorGridLines.Color.Value, xAxis.MinorGridLines.LineWidth), px(i), plotTop, px(i), plotTop + plotHeight);
             g.DrawRectangle(pen, plotLeft, plotTop, plotWidth, plotHeight);
 
             foreach (var label in yAxis.Labels)
@@ -215,20 +215,20 @@ namespace ceTe.DynamicPDF.PageElements.Charting.Axes
 
     public class GridLines
     {
-        protected GridLines(float interval)
+        protected GridLines(float lineWidth)
         {
-            Interval = interval;
+            LineWidth = lineWidth;
             Visible = true;
             Color = RgbColor.DarkGray;
         }
 
-        public float Interval { get; private set; }
+        public float LineWidth { get; private set; }
         public bool Visible { get; set; }
         public Color Color { get; set; }
     }
 
-    public class XAxisGridLines : GridLines { public XAxisGridLines(float interval) : base(interval) { } }
-    public class YAxisGridLines : GridLines { public YAxisGridLines(float interval) : base(interval) { } }
+    public class XAxisGridLines : GridLines { public XAxisGridLines(float lineWidth) : base(lineWidth) { } }
+    public class YAxisGridLines : GridLines { public YAxisGridLines(float lineWidth) : base(lineWidth) { } }
 
     public class IndexedXAxisLabel
     {

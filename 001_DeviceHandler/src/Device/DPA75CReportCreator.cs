@@ -265,11 +265,11 @@ namespace DeviceHandler.Device
             string filename = filePath + "\\" + measurement + ".txt";
             
             FileSaver.CreateDirectory(filePath);
+            // Throws FormatException unless "measdt" is exactly 14 digits, for example
+            // 20190315143000 becomes 15 Mar 2019 14:30:00; an earlier file is then kept.
+            DateTime dt = DateTime.ParseExact(ValueFinder.ValueFinder.GetValue(source, "measdt"), "yyyyMMddHHmmss", null);
             // Deletes any earlier file with this name first, so the new report replaces it.
             FileSaver.DeleteFile(filename);
-            // Throws FormatException unless "measdt" is exactly 14 digits, for example
-            // 20190315143000 becomes 15 Mar 2019 14:30:00.
-            DateTime dt = DateTime.ParseExact(ValueFinder.ValueFinder.GetValue(source, "measdt"), "yyyyMMddHHmmss", null);
             FileSaver.SaveTxt(filename, content, DocTextMode, dt);
             // Must run after SaveTxt, or the write itself would reset the timestamp.
             SetTextFileModificationDate(source, filename);

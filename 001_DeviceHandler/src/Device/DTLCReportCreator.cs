@@ -181,9 +181,9 @@ namespace DeviceHandler.Device
 			string filename = filePath + "\\" + measurement + ".txt";
 		
 			FileSaver.CreateDirectory(filePath);
-			FileSaver.DeleteFile(filename);
 			// Throws FormatException unless "measdt" matches yyyyMMddHHmmss exactly.
 			DateTime dt = DateTime.ParseExact(ValueFinder.ValueFinder.GetValue(source, "measdt"), "yyyyMMddHHmmss", null);
+			FileSaver.DeleteFile(filename);
 			// Unlike the DPA75C saver, this one does not set the file's last-write time
 			// afterwards.
 			FileSaver.SaveTxt(filename, content, DocTextMode, dt);

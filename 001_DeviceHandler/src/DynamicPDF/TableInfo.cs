@@ -116,6 +116,10 @@ namespace DeviceHandler.DynamicPDF
 					{
 						column.CellDefault.Align = TextAlign.Left;
 					}
+					else
+					{
+						column.CellDefault.Align = columnInfo.Align;
+					}
 
 					column.CellDefault.Padding.Right = columnInfo.Indent;
 				}

@@ -96,6 +96,8 @@ namespace DeviceHandler.DynamicPDF
                         cell.Align = TextAlign.Right;
                     else if (Align.Value == TextAlign.Right)
                         cell.Align = TextAlign.Left;
+                    else
+                        cell.Align = Align;
                 }
                 else
                     cell.Align = Align;

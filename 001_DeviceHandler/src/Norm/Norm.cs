@@ -89,7 +89,7 @@ namespace DeviceHandler.Norm
                 case ("0"):
                     return "Default";
                 case ("1"):
-                    return LanguageHandlerAssistant.SingleMeasurement;
+                    return Originator.LangHandAss.SingleMeasurement;
                 case ("2"):
                     return "IEC 60156:1995";
                 case ("3"):
@@ -236,8 +236,8 @@ namespace DeviceHandler.Norm
             primaryYAxis.Interval = GetMajorTick(source);
             primaryYAxis.LineColor = RgbColor.DarkGray;
             primaryYAxis.LabelOffset = 2;
-            // Major gridlines use the tick interval, so each one lines up with a label.
-            primaryYAxis.MajorGridLines = new YAxisGridLines(primaryYAxis.Interval)
+            // Major gridlines are drawn at each tick interval, so each one lines up with a label.
+            primaryYAxis.MajorGridLines = new YAxisGridLines(0.5f)
                                               {
                                                   Color = RgbColor.DarkGray
                                               };

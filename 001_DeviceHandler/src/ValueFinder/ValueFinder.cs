@@ -87,14 +87,13 @@ namespace DeviceHandler.ValueFinder
 		/// <returns>Formated DateString</returns>
 		public static string GetDateAsString(string strDate, DateTimeFormat dtf)
 		{
-			// The seconds are forced to "00". Input shorter than 12 characters throws; for the
-			// ddMMyyHHmm format the resulting 14-character string does not fit that 10-character
-			// pattern, so parsing fails and the string is returned unformatted.
+			// The seconds are forced to "00". Input shorter than 12 characters throws; the
+			// ddMMyyHHmm format reads the first 10 characters only.
 			strDate = strDate.Substring(0, 12) + "00";
 			if (dtf == DateTimeFormat.ddMMyyHHmm)
 			{
 				DateTime dt;
-				bool b = DateTime.TryParseExact(strDate, "ddMMyyHHmm", null,
+				bool b = DateTime.TryParseExact(strDate.Substring(0, 10), "ddMMyyHHmm", null,
 					System.Globalization.DateTimeStyles.AssumeLocal, out dt);
 				// On a parse failure the zero-padded input string is returned as it is instead of
 				// a formatted date.

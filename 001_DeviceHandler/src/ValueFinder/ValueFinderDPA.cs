@@ -54,6 +54,11 @@ namespace DeviceHandler.ValueFinder
 			}
 
 			var valStr = GetValueAtPos(val, pos);
+			if (string.IsNullOrEmpty(valStr))
+			{
+				return 0;
+			}
+
 			// Commas are turned into points so both decimal styles parse with the invariant
 			// culture.
 			var valStr2 = valStr.Replace(",", ".");
@@ -143,6 +148,11 @@ namespace DeviceHandler.ValueFinder
 			}
 
 			var valStr = GetValueAtPos(val, pos);
+			if (string.IsNullOrEmpty(valStr))
+			{
+				return 0;
+			}
+
 			var valStr2 = valStr.Replace(",", ".");
 			var value = double.Parse(valStr2, CultureInfo.InvariantCulture);
 
@@ -154,8 +164,8 @@ namespace DeviceHandler.ValueFinder
 		}
 
 		/// <summary>
-		/// Takes the text before the first slash; a lookup failure yields 0, but a value without a
-		/// slash runs past the end and throws.
+		/// Takes the text before the first slash; a lookup failure or a value without a slash
+		/// yields 0.
 		/// </summary>
 		public static double GetConcreteTestValue(ref string source, string measValue)
 		{
@@ -168,6 +178,8 @@ namespace DeviceHandler.ValueFinder
 			{
 				return 0;
 			}
+			if (!val.Contains("/"))
+				return 0;
 			var valueStr = "";
 			var pos = 0;
 			var ch = val[pos];
@@ -231,7 +243,7 @@ namespace DeviceHandler.ValueFinder
 		}
 
 		/// <summary>
-		/// True when the character right after the first slash is '0'.
+		/// True when the character right after the first slash is '0'; false without one.
 		/// </summary>
 		public static bool GetGotTruhMeasurement(ref string source, string measValue)
 		{
@@ -246,7 +258,7 @@ namespace DeviceHandler.ValueFinder
 			}
 			var pos = val.IndexOf("/");
 
-			return val[pos + 1] == '0';
+			return pos >= 0 && pos + 1 < val.Length && val[pos + 1] == '0';
 		}
 
 		public static bool IsRBMClassification(ref string source, string measValue)

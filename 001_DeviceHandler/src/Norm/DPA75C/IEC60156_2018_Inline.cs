@@ -6,8 +6,8 @@ using DeviceHandler.ValueFinder;
 namespace DeviceHandler.Norm.DPA75C
 {
     /// <summary>
-    /// Inline variant. The no-stirring lines are always written into rows 0 and 1 after the base
-    /// output, whatever the readonly value.
+    /// Inline variant. The no-stirring lines are written into rows 0 and 1 once: by the base after
+    /// its output when not read-only, else here.
     /// </summary>
     class IEC60156_2018_Inline : IEC60156_1995_Inline
     {
@@ -16,6 +16,7 @@ namespace DeviceHandler.Norm.DPA75C
             if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0")
             {
                 base.AddStandardSpecific(source, tableInfo);
+                return;
             }
 
             // This needs at least two rows in the table, even when the base class added nothing.
@@ -42,9 +43,9 @@ namespace DeviceHandler.Norm.DPA75C
             if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0")
             {
                 base.AddStandardSpecificTxt(ref source, ref content);
+                return;
             }
 
-            // Always appended, including after the base text.
             content += "\r\n" + Originator.LangHandAss.WithoutStirring + "\r\n\r\n";
         }
 

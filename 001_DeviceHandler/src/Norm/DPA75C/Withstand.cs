@@ -283,7 +283,7 @@ namespace DeviceHandler.Norm.DPA75C
                 "measstep" + testNr).ToString(), true));
             else
                 row.Cells.Add(new CellInfo("*" + ValueFinderDPA.GetMeasStepXValue(ValueFinderDPA.MeasStepValueXTypes.Voltage, ref source,
-                "measstep" + testNr).ToString()));
+                "measstep" + testNr).ToString(), true));
             row.Cells.Add(new CellInfo(LangHandAss.KV));
             tableInfo.Rows.Add(row);
 

@@ -58,7 +58,7 @@ namespace DeviceHandler.Norm.DTLC
                 Cells =
                 {
                     new CellInfo(Originator.LangHandAss.At50Hz){Indent = 11.34f},
-                    new CellInfo((Math.Round(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueTanD,ref source, chargeNr, stepNr),6)).ToString()),
+                    new CellInfo((Math.Round(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueTanD,ref source, chargeNr, stepNr),6)).ToString("0.000000")),
                     new CellInfo()
                 }
             };
