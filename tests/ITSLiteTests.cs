@@ -192,6 +192,21 @@ namespace ITSLite.Tests
             var usbHandler = (USBHandler)RunningProgram.Field(typeof(ProPushController), "usbHandler", RunningProgram.Controller);
             var info = usbHandler.GetDeviceInfo().Single();
             Assert.Equal(new[] { "SN4711", "1.2.3", "20240101120000", "75", "DPA 75C" }, info);
+
+            // A device that doesn't answer gives no info, after a while, and keeps its listener.
+            string answer = Path.Combine(RunningProgram.Device, "DevInfo.txt");
+            File.Move(answer, answer + ".off");
+            try
+            {
+                var request = System.Threading.Tasks.Task.Run(() => usbHandler.GetDeviceInfo());
+                Assert.True(request.Wait(TimeSpan.FromSeconds(60)), "Device Info waits for ever");
+                Assert.Empty(request.Result);
+            }
+            finally
+            {
+                File.Move(answer + ".off", answer);
+            }
+            Assert.Single(usbHandler.GetDeviceInfo());
         }
 
         [Fact]
@@ -216,6 +231,13 @@ namespace ITSLite.Tests
             ok();
             RunningProgram.WaitFor(() => view.IsDisposed, "the options to close", 20);
             Assert.Equal(chosen, new Settings().pdfPath);
+
+            // With PDF and text saving off and no folders or author stored, closing asks nothing.
+            Settings.Default.savePdf = Settings.Default.saveTxt = false;
+            Settings.Default.pdfPath = Settings.Default.txtPath = Settings.Default.pdfAuthor = "";
+            tray.Invoke(new Action(() => { view = OptionView.StartOption(controller); view.Show(); }));
+            tray.BeginInvoke(new Action(() => view.Close()));
+            RunningProgram.WaitFor(() => view.IsDisposed, "the options to close without a question", 20);
             RunningProgram.UseSettings(false, false);
         }
 
@@ -326,6 +348,9 @@ namespace ITSLite.Tests
                 // The options still offer every language.
                 Assert.Equal(languages, MultiLanguage.LanguageHandler.GetLanguages());
                 Assert.Equal("English", Settings.Default.language);
+
+                var standard = new LanguageHandlerAssistant("English", MultiLanguage.TextMode.StandardText);
+                Assert.Equal(new[] { "PDF", "Text" }, new[] { standard.ProtocolsPdf, standard.ProtocolsText });
             }
             finally
             {

@@ -130,9 +130,8 @@ namespace ITSLite.ApplicationLayer
             catch(Exception e)
             {
                 // If the constructor throws, LangHandlerAssist is still null on first start, so
-                // reading ProblemWithLangFile here throws too. That exception is caught by
-                // InitTray's handler and logged as fatal.
-                LogError(LangHandlerAssist.ProblemWithLangFile + e, e);
+                // the error is logged without the prefix that it holds.
+                LogError(LangHandlerAssist?.ProblemWithLangFile + e, e);
             }
         }
 
@@ -144,17 +143,15 @@ namespace ITSLite.ApplicationLayer
         {
             byte[] pdf = container.PdfDocument;
 
-            // Nothing is printed, shown or logged when there is no PDF or printing is turned off
-            // in settings. In Service mode, Print also skips the actual printing, but the notice
-            // and the log entry still go out.
-            if (pdf == null || !Settings.Default.print)
-                return;
-
+            // Nothing is printed when there is no PDF or printing is turned off in settings; the
+            // notice and the log line still tell what was saved. In Service mode, Print also skips
+            // the actual printing, but the notice and the log entry still go out.
             // The message is built before printing, so the notice and the log line describe what
             // was attempted, whether or not the print thread catches an error.
             string msg = PrepareInfoMessage(container, pdf);
 
-            Print(pdf);
+            if (pdf != null)
+                Print(pdf);
             DisplayInfoMessage(informUser, msg);
             LogInfo(msg);
         }
@@ -311,8 +308,9 @@ namespace ITSLite.ApplicationLayer
             {
                 usbHandler.CheckForNewDevice();
             }
-            catch
+            catch(Exception e)
             {
+                LogError(e.ToString(), e);
             }
         }
 
@@ -467,7 +465,7 @@ namespace ITSLite.ApplicationLayer
             return InfoView.OpenInfoView(this);
         }
 
-        public void OpenDeviceInfo()
+        public void OpenDeviceInfo(int attempts = 10)
         {
             try
             {
@@ -480,15 +478,15 @@ namespace ITSLite.ApplicationLayer
             catch(Exception ex)
             {
                 LogError(ex.ToString(), ex);
-                // On any failure, this waits 300 ms and calls itself again, with no limit on
-                // retries. If GetDeviceInfo keeps failing, the recursion never stops until the
-                // stack overflows.
+                // On any failure, this waits 300 ms and calls itself again, attempts times in all.
+                if(attempts <= 1)
+                    return;
                 Thread.Sleep(300);
-                OpenDeviceInfo();
+                OpenDeviceInfo(attempts - 1);
             }
         }
 
-        private void ReOpenDeviceInfo(int left, int top)
+        private void ReOpenDeviceInfo(int left, int top, int attempts = 10)
         {
             try
             {
@@ -500,8 +498,10 @@ namespace ITSLite.ApplicationLayer
             catch(Exception ex)
             {
                 LogError(ex.ToString(), ex);
+                if(attempts <= 1)
+                    return;
                 Thread.Sleep(300);
-                ReOpenDeviceInfo(left, top);
+                ReOpenDeviceInfo(left, top, attempts - 1);
             }
         }
 

@@ -132,6 +132,7 @@ namespace ITSLite.ApplicationLayer
                 catch (Exception e)
                 {
                     _log.LogError(e.ToString(), e);
+                    myFtdiDevice.Close();
                     throw;
                 }
                 if (withListener) StartNewDeviceListener(myFtdiDevice);
@@ -143,7 +144,7 @@ namespace ITSLite.ApplicationLayer
 
         /// <summary>
         /// Sets 115200 baud, 8 data bits, no flow control, and 3000 ms read and write timeouts. If
-        /// any step fails it shows an error and throws, and the device is left open for the caller.
+        /// any step fails it shows an error and throws, and ConnectDevice closes the device.
         /// </summary>
         private void ConfigureDeviceConnection(FTDI device, string serial)
         {
@@ -235,7 +236,7 @@ namespace ITSLite.ApplicationLayer
                         catch
                         {
                             // After an Abort, the disconnect message is not shown.
-                            if (Thread.CurrentThread.ThreadState != ThreadState.Aborted)
+                            if ((Thread.CurrentThread.ThreadState & (ThreadState.AbortRequested | ThreadState.Aborted)) == 0)
                             {
                                 _log.LogError(_controller.LangHandlerAssist.ErrorReadingAvailableBytes);
                                 _log.LogInfo(_controller.LangHandlerAssist.DeviceDisconnectedLog);
@@ -248,9 +249,10 @@ namespace ITSLite.ApplicationLayer
 
                     if (receiveDataBytes != 0)
                     {
-                        // The wait lets more of the message arrive, but only the byte count taken
-                        // before the wait is read.
+                        // The wait lets more of the message arrive; the byte count is taken again
+                        // after it.
                         Thread.Sleep(1000);
+                        myFtdiDevice.GetRxBytesAvailable(ref receiveDataBytes);
                         string result;
 
                         FTDI.FT_STATUS readStatus = myFtdiDevice.Read(out result, receiveDataBytes, ref readBytes);
@@ -265,14 +267,19 @@ namespace ITSLite.ApplicationLayer
                             Settings setting = Settings.Default;
                             if (deviceProcessor != null)
                             {
-                                // IsInlineDevice may send a request to the device, so it is only
-                                // called for non-empty data.
-                                if(!String.IsNullOrEmpty(result)) 
-                                    deviceProcessor.DeviceInline = IsInlineDevice(serial);
+                                // The processor is shared by the device threads: its inline flag
+                                // holds for one record at a time.
+                                lock (deviceProcessor)
+                                {
+                                    // IsInlineDevice may send a request to the device, so it is only
+                                    // called for non-empty data.
+                                    if(!String.IsNullOrEmpty(result)) 
+                                        deviceProcessor.DeviceInline = IsInlineDevice(serial);
 
-                                // true marks data pushed by the device, as opposed to records
-                                // fetched by Connector.
-                                deviceProcessor.ProcessDeviceOutput(result, true ,setting.language);
+                                    // true marks data pushed by the device, as opposed to records
+                                    // fetched by Connector.
+                                    deviceProcessor.ProcessDeviceOutput(result, true ,setting.language);
+                                }
                             }
                         }
                        
@@ -344,14 +351,19 @@ namespace ITSLite.ApplicationLayer
                         Settings setting = Settings.Default;
                         if (!String.IsNullOrEmpty(result))
                         {
-                            deviceProcessor.DeviceInline = IsInlineDevice(serialNr);
-                            deviceProcessor.ProcessDeviceOutput(result, false, setting.language);                      
+                            lock (deviceProcessor)
+                            {
+                                deviceProcessor.DeviceInline = IsInlineDevice(serialNr);
+                                deviceProcessor.ProcessDeviceOutput(result, false, setting.language);                      
+                            }
                         }
                     }
 
                 }
 
 
+                // The inline flag is cached while no listener holds the device.
+                IsInlineDevice(serialNr);
                 // reconnect again with listener...
                 FTDI myNewDevice = ConnectDevice(serialNr, false, true, true);
                 if (myNewDevice != null && myNewDevice.IsOpen) _controller.ShowInfo(_controller.LangHandlerAssist.DeviceConnted);
@@ -368,8 +380,9 @@ namespace ITSLite.ApplicationLayer
 
         private void RemoveDeviceFromStartedList(string serialNr)
         {
-            // This list is shared with other threads and is changed here without the lock.
-            if (_startingDevices != null && _startingDevices.Count > 0) _startingDevices.Remove(serialNr);
+            // This list is shared with other threads, so it is changed under the lock.
+            lock (LockObj)
+                if (_startingDevices != null && _startingDevices.Count > 0) _startingDevices.Remove(serialNr);
         }
 
         public void DeviceFinderStarter()
@@ -390,7 +403,14 @@ namespace ITSLite.ApplicationLayer
                 Thread.Sleep(10000);
                 if (File.Exists(System.Environment.GetEnvironmentVariable("SystemRoot") + "\\system32\\ftd2xx.dll"))
                 {
-                    CheckForNewDevice();
+                    try
+                    {
+                        CheckForNewDevice();
+                    }
+                    catch (Exception e)
+                    {
+                        _controller.LogError(e.ToString(), e);
+                    }
                 }
             }
         }
@@ -469,10 +489,11 @@ namespace ITSLite.ApplicationLayer
         /// </summary>
         public void KillAllThreads()
         {
-            foreach (Thread thread in _threads)
-            {
-                thread.Abort();
-            }
+            lock (LockObj)
+                foreach (Thread thread in _threads)
+                {
+                    thread.Abort();
+                }
             _runThread = false;
         }
 
@@ -572,14 +593,15 @@ namespace ITSLite.ApplicationLayer
         }
 
         /// <summary>
-        /// Retries every 300 ms until a non-empty reply arrives, as long as a device was open when
-        /// the call began.
+        /// Retries every 300 ms until a non-empty reply arrives, at most 5 times and as long as a
+        /// device is open.
         /// </summary>
         private string GetConnectedDeviceInfo(int deviceNumber)
         {
             string result = String.Empty;
             bool connected = _openDevices.Count > 0;
-            while(connected && String.IsNullOrEmpty(result))
+            int tries = 0;
+            while(connected && String.IsNullOrEmpty(result) && tries++ < 5)
             {
                 try
                 {
@@ -593,7 +615,7 @@ namespace ITSLite.ApplicationLayer
                 {
                     Thread.Sleep(300);
                 }
-                
+                connected = _openDevices.Count > 0;
             }
             return result;
         }
@@ -665,13 +687,15 @@ namespace ITSLite.ApplicationLayer
                      
                     // Marks the serial as starting, so CheckForNewDevice does not treat the closed
                     // device as new.
-                    _startingDevices.Add(serialNr);
+                    lock (LockObj) _startingDevices.Add(serialNr);
                     uint bytesWritten = 0;
                     request = CRCCalculator.CalculateFullMsg(request);
                     device.Write(request, request.Length, ref bytesWritten);
 
                     string result="";
-                    while (device.IsOpen && _runThread)
+                    // A device that never answers is given 10 polls, about 3 s.
+                    int ik = 0;
+                    while (device.IsOpen && _runThread && ik++ < 10)
                     {
                         Thread.Sleep(300);
                         uint receiveDataBytes = 0;
@@ -698,8 +722,15 @@ namespace ITSLite.ApplicationLayer
                             device.Close();
                         }
                     }
-                    TryConnectWithListner(serialNr);
-                    RemoveDeviceFromStartedList(serialNr);
+                    if (device.IsOpen) device.Close();
+                    try
+                    {
+                        TryConnectWithListner(serialNr);
+                    }
+                    finally
+                    {
+                        RemoveDeviceFromStartedList(serialNr);
+                    }
                     return result;
                 }
                 catch (Exception e)
@@ -793,13 +824,13 @@ namespace ITSLite.ApplicationLayer
                 Thread.Sleep(2000);
                 FTDI device = TryConnectWithoutListner(serialNr);
                 uint bytesWritten = 0;
-                msg = CRCCalculator.CalculateFullMsg(msg);
+                string fullMsg = CRCCalculator.CalculateFullMsg(msg);
                 string readString = "";
                 int ik = 0;
                 while (device.IsOpen && _runThread && ik < 5)
                 {
                     Thread.Sleep(2000);
-                    device.Write(msg, msg.Length, ref bytesWritten);
+                    device.Write(fullMsg, fullMsg.Length, ref bytesWritten);
                     uint receiveDataBytes = 0;
                     FTDI.FT_STATUS status = device.GetRxBytesAvailable(ref receiveDataBytes); //recive
                     if (status != FTDI.FT_STATUS.FT_OK)
@@ -819,6 +850,7 @@ namespace ITSLite.ApplicationLayer
                         status = device.GetRxBytesAvailable(ref receiveDataBytes); //recive
                         if (status != FTDI.FT_STATUS.FT_OK)
                         {
+                            device.Close();
                             throw new Exception(_controller.LangHandlerAssist.Error5);
                         }
 
@@ -827,6 +859,7 @@ namespace ITSLite.ApplicationLayer
                     }
                     ik++;
                 }
+                device.Close();
                return readString;
             }
             catch
@@ -882,6 +915,7 @@ namespace ITSLite.ApplicationLayer
                         status = device.GetRxBytesAvailable(ref receiveDataBytes); //recive
                         if (status != FTDI.FT_STATUS.FT_OK)
                         {
+                            device.Close();
                             throw new Exception(_controller.LangHandlerAssist.Error5);
                         }
 

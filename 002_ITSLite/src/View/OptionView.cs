@@ -400,12 +400,13 @@ namespace ITSLite.View
         private bool OptionsDataChanged()
         {
             // Convert.ToString turns a null language selection into "", so an empty stored
-            // language with nothing selected counts as unchanged.
+            // language with nothing selected counts as unchanged. The folders and the author
+            // count only while their output is on, as only then are they saved.
             return Settings.Default.logoPath != this.txtLogo.Text ||
-                   Settings.Default.pdfPath != this.txtPDFFolder.Text ||
-                   Settings.Default.pdfAuthor != this.txtAuthor.Text ||
+                   (this.cbSavePDF.Checked && Settings.Default.pdfPath != this.txtPDFFolder.Text) ||
+                   (this.cbSavePDF.Checked && Settings.Default.pdfAuthor != this.txtAuthor.Text) ||
                    Settings.Default.savePdf != this.cbSavePDF.Checked ||
-                   Settings.Default.txtPath != this.txtTXTFolder.Text ||
+                   (this.cbSaveTxt.Checked && Settings.Default.txtPath != this.txtTXTFolder.Text) ||
                    Settings.Default.saveTxt != this.cbSaveTxt.Checked ||
                    Settings.Default.language != Convert.ToString(this.cbLanguage.SelectedItem) ||
                    Settings.Default.SplitPath != this.cbPathStyle.Checked ||
