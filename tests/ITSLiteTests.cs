@@ -330,7 +330,8 @@ namespace ITSLite.Tests
             mode.SetValue(controller, ProPushController.ProgramRunMode.Service);
             RunningProgram.UseSettings(false, true);
             // Each report that goes to the printer leaves one log line.
-            Func<int> logged = () => RunningProgram.Log().Split('\n').Count(line => line.Contains(controller.LangHandlerAssist.Printing));
+            string printing = controller.LangHandlerAssist.Printing;
+            Func<int> logged = () => RunningProgram.Log().Split('\n').Count(line => line.Contains(printing));
             try
             {
                 tray.Invoke(new Action(tray.Init));
@@ -345,6 +346,8 @@ namespace ITSLite.Tests
                 var languages = MultiLanguage.LanguageHandler.GetLanguages().ToArray();
                 tray.Invoke(new Action(RunningProgram.MenuItem("Test run").PerformClick));
                 Assert.Equal(before + languages.Length, logged());
+                // Every language's report, and the tray after them, stay in Missing Text mode.
+                Assert.Equal(MultiLanguage.TextMode.MissingText, controller.LangHandlerAssist.LanguageTranslator.CurrentTextMode);
                 // The options still offer every language.
                 Assert.Equal(languages, MultiLanguage.LanguageHandler.GetLanguages());
                 Assert.Equal("English", Settings.Default.language);

@@ -157,7 +157,7 @@ namespace DeviceHandler
             // labels.
             IsolationType = LanguageTranslator.GetAppellation(6001331, "Type of insulating fluid");
             UserDefined = LanguageTranslator.GetAppellation(6000009, "User-defined measurement");
-            QuickTest = LanguageTranslator.GetAppellation(5200195, "Quick test");
+            QuickTest = LanguageTranslator.GetAppellation(-1, "Quick test");
             NodeVoltageOutsideTolerance = LanguageTranslator.GetAppellation(5200194,
                 "Measured values with (*): Output voltage outside the tolerance range.");
             TestModeActive = LanguageTranslator.GetAppellation(5200196, "Test Mode is active");

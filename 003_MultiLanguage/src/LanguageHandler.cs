@@ -61,13 +61,12 @@ namespace MultiLanguage
                 {
                     if( _me == null )
                     {
-                        // _me is assigned before _dic and _languages are loaded. Another thread
-                        // that skips the lock can see _me while _dic is still null.
-                        _me = new LanguageHandler( lang, mode );
-                        // If loading throws, _me is already set and the next call will not retry
-                        // loading.
+                        // _me is assigned after _dic and _languages are loaded, so another thread
+                        // that skips the lock never sees it before. If loading throws, _me stays
+                        // null and the next call loads again.
                         _dic = LanguageController.GetLanguageDictionary( SoftwareInstallationPath );
                         _languages = LanguageController.GetSupportedLanguages(SoftwareInstallationPath);
+                        _me = new LanguageHandler( lang, mode );
                     }
                 }
             }
@@ -94,8 +93,8 @@ namespace MultiLanguage
             // using the translation if available, otherwise the standard text.
             if( CurrentTextMode == TextMode.TermCode )
             {
-                // TermCode assumes _dic is not null; unlike the other modes it has no null check.
-                if( !_dic.ContainsKey( textKey ) )
+                // Without a dictionary every key counts as missing.
+                if( _dic == null || !_dic.ContainsKey( textKey ) )
                 {
                     // Debug.Assert shows a dialog only in debug builds; in release builds only the
                     // log line remains.

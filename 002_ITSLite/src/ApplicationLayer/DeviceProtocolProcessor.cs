@@ -81,9 +81,9 @@ namespace ITSLite.ApplicationLayer
 			SetReportPrintFlag(informUser, currSetting, ref newContainer);
 			newContainer = AddReportLogo(currSetting, newContainer);
 			// The language handler is initialised after the paths and logo are set but before any
-			// report is built. If it fails, nothing is created or printed and no error is shown
-			// here.
-			if (!Originator.InitializeLanguageHandler(language, MultiLanguage.TextMode.Normal))
+			// report is built, in the text mode that the tray's translator is in. If it fails,
+			// nothing is created or printed and no error is shown here.
+			if (!Originator.InitializeLanguageHandler(language, this.protPusherController.LangHandlerAssist.LanguageTranslator.CurrentTextMode))
 			{
 				return;
 			}
@@ -159,13 +159,15 @@ namespace ITSLite.ApplicationLayer
 			newContainer.LogoPath = currSetting.logoPath;
 			try
 			{
-				var sr = new StreamReader(currSetting.logoPath);
-				var logo = new System.Drawing.Bitmap(sr.BaseStream);
-				float h = logo.HorizontalResolution;
-				// This converts the logo width from pixels to centimetres using the image's
-				// horizontal DPI. Example: 300 px at 96 dpi gives 300 * 2.54 / 96 ≈ 7.94.
-				newContainer.LogoSize = (logo.Width * 2.540) / h;
-				sr.Close();
+				using (var sr = new StreamReader(currSetting.logoPath))
+				using (var logo = new System.Drawing.Bitmap(sr.BaseStream))
+				{
+					float h = logo.HorizontalResolution;
+					// This converts the logo width from pixels to centimetres using the image's
+					// horizontal DPI. Example: 300 px at 96 dpi gives 300 * 2.54 / 96 ≈ 7.94.
+					newContainer.LogoSize = (logo.Width * 2.540) / h;
+					sr.Close();
+				}
 			}
 			catch (Exception ex)
 			{
@@ -180,13 +182,13 @@ namespace ITSLite.ApplicationLayer
                 // The bundled banner is used whenever the client logo is switched off. Its path is
                 // relative to the installation path read once from the settings.
                 newContainer.LogoPath = SoftwareInstallationPath + @"\Images\SolretixBannerv2.bmp";
-				var sr = new StreamReader(newContainer.LogoPath);
-				
-                var logo = new System.Drawing.Bitmap(sr.BaseStream);
-
-				float h = logo.HorizontalResolution;
-				newContainer.LogoSize = (logo.Width * 2.540) / h;
-				sr.Close();
+				using (var sr = new StreamReader(newContainer.LogoPath))
+				using (var logo = new System.Drawing.Bitmap(sr.BaseStream))
+				{
+					float h = logo.HorizontalResolution;
+					newContainer.LogoSize = (logo.Width * 2.540) / h;
+					sr.Close();
+				}
 			}
 			catch (Exception ex)
 			{

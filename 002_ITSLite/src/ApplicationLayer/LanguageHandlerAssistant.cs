@@ -138,7 +138,7 @@ namespace ITSLite.ApplicationLayer
 				5200181, "ITS Lite is already running");
 			this.SaveChangesQuestion = LanguageTranslator.GetAppellation(
 				5200191, "Settings have changed! Save?");
-			this.SaveChanges = LanguageTranslator.GetAppellation(5200136, "Save");
+			this.SaveChanges = LanguageTranslator.GetAppellation(-1, "Save");
 
 			// The texts from here on are plain English and are not translated. They are used for
 			// log entries and diagnostic messages.
