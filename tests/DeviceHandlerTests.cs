@@ -48,6 +48,12 @@ namespace ITSLite.Tests
             return dir;
         }
 
+        public static UglyToad.PdfPig.Content.Word[] PdfWords(string file)
+        {
+            using (var pdf = PdfDocument.Open(file))
+                return pdf.GetPage(1).GetWords().ToArray();
+        }
+
         public static string PdfText(string file)
         {
             using (var pdf = PdfDocument.Open(file))
@@ -88,6 +94,9 @@ namespace ITSLite.Tests
             Assert.Contains("Page 1", report[0]);
             Assert.Contains("Nominal Voltage kV", report[0]);
             Assert.Contains("Lab Tester", PdfDocument.Open(report[2]).Information.Author);
+            // The chart's grid lines are thin lines, not bars.
+            using (var pdf = PdfDocument.Open(report[2]))
+                Assert.All(pdf.GetPages().SelectMany(p => p.ExperimentalAccess.Paths), path => Assert.InRange((double)path.LineWidth, 0, 2));
             Assert.Contains("DPA 75C", report[1]);
             Assert.Contains("SN4711", report[1]);
         }
@@ -152,6 +161,23 @@ namespace ITSLite.Tests
             Assert.True(Originator.InitializeLanguageHandler("Deutsch", TextMode.TermCode));
             Assert.Equal("5200001", Originator.LangHandAss.Page);
             Originator.InitializeLanguageHandler("English", TextMode.Normal);
+        }
+
+        [Fact]
+        public void RightToLeftReportKeepsCentredColumns()
+        {
+            Originator.InitializeLanguageHandler("العربية", TextMode.Normal);
+            try
+            {
+                var words = Records.PdfWords(MakeReports(Records.Dpa("1"), new DPA75CReportCreator())[2]);
+                // Columns from the right: 170.1 pt for the label, then 28.35 pt for the value, centred.
+                double valueCentre = words.Single(w => w.Text == "Temperature:").BoundingBox.Right - 170.1 - 28.35 / 2;
+                Assert.InRange(words.Single(w => w.Text == "21").BoundingBox.Centroid.X - valueCentre, -1, 1);
+            }
+            finally
+            {
+                Originator.InitializeLanguageHandler("English", TextMode.Normal);
+            }
         }
 
         [Fact]
