@@ -93,10 +93,12 @@ namespace ITSLite.Tests
             Assert.Contains("SN4711", report[0]);
             Assert.Contains("Page 1", report[0]);
             Assert.Contains("Nominal Voltage kV", report[0]);
-            Assert.Contains("Lab Tester", PdfDocument.Open(report[2]).Information.Author);
-            // The chart's grid lines are thin lines, not bars.
             using (var pdf = PdfDocument.Open(report[2]))
+            {
+                Assert.Contains("Lab Tester", pdf.Information.Author);
+                // The chart's grid lines are thin lines, not bars.
                 Assert.All(pdf.GetPages().SelectMany(p => p.ExperimentalAccess.Paths), path => Assert.InRange((double)path.LineWidth, 0, 2));
+            }
             Assert.Contains("DPA 75C", report[1]);
             Assert.Contains("SN4711", report[1]);
         }

@@ -599,9 +599,8 @@ namespace ITSLite.ApplicationLayer
         private string GetConnectedDeviceInfo(int deviceNumber)
         {
             string result = String.Empty;
-            bool connected = _openDevices.Count > 0;
             int tries = 0;
-            while(connected && String.IsNullOrEmpty(result) && tries++ < 5)
+            while(_openDevices.Count > 0 && String.IsNullOrEmpty(result) && tries++ < 5)
             {
                 try
                 {
@@ -615,7 +614,7 @@ namespace ITSLite.ApplicationLayer
                 {
                     Thread.Sleep(300);
                 }
-                connected = _openDevices.Count > 0;
+                
             }
             return result;
         }
