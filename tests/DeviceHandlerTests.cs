@@ -183,14 +183,14 @@ namespace ITSLite.Tests
         }
 
         [Fact]
-        public void UnknownMethodGivesError4()
+        public void UnknownMethodIsRefused()
         {
             string record = Records.Dpa("99");
             var container = new ValueContainer { PDFFilePath = "unused", LogoPath = "x" };
             foreach (var creator in new IReportCreator[] { new DPA75CReportCreator(), new DPA75InlineReportCreator(), new DTLCReportCreator() })
             {
-                Assert.Equal(Originator.LangHandAss.Error4, Assert.Throws<Exception>(() => creator.CreatePDFDocument(record, container)).Message);
-                Assert.Equal(Originator.LangHandAss.Error4, Assert.Throws<Exception>(() => creator.CreateTextDocument(ref record)).Message);
+                Assert.Equal(Originator.LangHandAss.UnknownMethod, Assert.Throws<Exception>(() => creator.CreatePDFDocument(record, container)).Message);
+                Assert.Equal(Originator.LangHandAss.UnknownMethod, Assert.Throws<Exception>(() => creator.CreateTextDocument(ref record)).Message);
             }
         }
 

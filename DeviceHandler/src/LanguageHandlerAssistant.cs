@@ -61,8 +61,8 @@ namespace DeviceHandler
             VACMM = LanguageTranslator.GetAppellation(5200030, "VAC/mm");
             // Unit symbols such as degrees Celsius and Fahrenheit are also looked up by id, so a
             // language file can replace them as well.
-            Cc = LanguageTranslator.GetAppellation(5200031, "°C");
-            Fc = LanguageTranslator.GetAppellation(5200032, "°F");
+            DegreeCelsius = LanguageTranslator.GetAppellation(5200031, "°C");
+            DegreeFahrenheit = LanguageTranslator.GetAppellation(5200032, "°F");
             TanDelta = LanguageTranslator.GetAppellation(5200033, "Tan Delta");
             RhoPlus = LanguageTranslator.GetAppellation(5200034, "Rho+");
             RhoMinus = LanguageTranslator.GetAppellation(5200035, "Rho-");
@@ -163,11 +163,11 @@ namespace DeviceHandler
             TestModeActive = LanguageTranslator.GetAppellation(5200196, "Test Mode is active");
 
             // Low Meas Resulthandle values
-            Error1 = "Unknown MeasResHandle value, source error";
-            Error2 = "Unkown Electrodes";
-            Error3 = "Incorrect Message";
-            Error4 = "Unknown Method in source detected.";
-            Error5 = "Can not read or write file. Check permission on path. Close file if open.";
+            UnknownMeasResHandle = "Unknown MeasResHandle value, source error";
+            UnknownElectrodes = "Unkown Electrodes";
+            IncorrectMessage = "Incorrect Message";
+            UnknownMethod = "Unknown Method in source detected.";
+            CanNotReadOrWriteFile = "Can not read or write file. Check permission on path. Close file if open.";
         }
         #endregion
         #region not user interface - response handling
@@ -207,8 +207,8 @@ namespace DeviceHandler
         public string Epsilon { get; private set; }
         public string VAC { get; private set; }
         public string VACMM { get; private set; }
-        public string Cc { get; private set; }
-        public string Fc { get; private set; }
+        public string DegreeCelsius { get; private set; }
+        public string DegreeFahrenheit { get; private set; }
         public string TanDelta { get; private set; }
         public string RhoPlus { get; private set; }
         public string RhoMinus { get; private set; }
@@ -282,11 +282,11 @@ namespace DeviceHandler
         public string F { get; private set; }
         public string TangentDeltaDriftGreaterThan2 { get; private set; }
         #region trhowspecifics
-        public string Error1 { get; private set; }
-        public string Error2 { get; private set; }
-        public string Error3 { get; private set; }
-        public string Error4 { get; private set; }
-        public string Error5 { get; private set; }
+        public string UnknownMeasResHandle { get; private set; }
+        public string UnknownElectrodes { get; private set; }
+        public string IncorrectMessage { get; private set; }
+        public string UnknownMethod { get; private set; }
+        public string CanNotReadOrWriteFile { get; private set; }
         #endregion
         public string WithoutStirring { get; private set; }
         public string SingleMeasurement { get; private set; }

@@ -361,10 +361,10 @@ namespace ITSLite.ApplicationLayer
 			string deviceName = ValueFinder.GetValue(source, "instrname");
 
 			// A missing or blank instrument name throws, and the whole source is appended to
-			// Error3 in the message.
+			// IncorrectMessage in the message.
 			if (deviceName == null || deviceName.Trim().Length == 0)
 			{
-				throw new Exception(Originator.LangHandAss.Error3 + source);
+				throw new Exception(Originator.LangHandAss.IncorrectMessage + source);
 			}
 
 			IReportCreator reportCreator = DeviceReportCreatorFactory.DeviceReportCreator(deviceName, DeviceInline);

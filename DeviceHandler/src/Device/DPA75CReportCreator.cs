@@ -74,7 +74,7 @@ namespace DeviceHandler.Device
 
             INormPDFDocumentMainInfoExtractor normMainInfos = CreateDPANorm(source);
             if (normMainInfos == null)
-                throw new Exception(Originator.LangHandAss.Error4);
+                throw new Exception(Originator.LangHandAss.UnknownMethod);
 
             // Reads printFirstPDFHeader, which only holds the right value because CreateDPANorm
             // ran just before.
@@ -150,7 +150,7 @@ namespace DeviceHandler.Device
                         printFirstPDFHeader = true;
                         return new IEC60156_2018();
                 }
-            // An unknown or missing method returns null, which leads to the Error4 exception.
+            // An unknown or missing method returns null, which leads to the UnknownMethod exception.
             return null;
         }
 
@@ -186,7 +186,7 @@ namespace DeviceHandler.Device
 
             INormTextDocumentMainInfoExtractor normMainInfosGenerator = TextDocumentNormCreator(source);
             if (normMainInfosGenerator == null)
-                throw new Exception(Originator.LangHandAss.Error4);
+                throw new Exception(Originator.LangHandAss.UnknownMethod);
             
             TxtContentGenerator.AddDPAMainInformationDetail(source, ref content, normMainInfosGenerator, printFirstTextHeader);
 

@@ -48,7 +48,7 @@ namespace DeviceHandler.Device
 			PDFContentGenerator.AddMainInformation(source, mainTable, Originator.LangHandAss.DissipationFactorMEasuringBridge);
             INormPDFDocumentMainInfoExtractor normInfosPDFGenerator = PDFDocumentNormCreator(source);
             if (normInfosPDFGenerator == null)
-                throw new Exception(Originator.LangHandAss.Error4);
+                throw new Exception(Originator.LangHandAss.UnknownMethod);
 
             PDFContentGenerator.AddDtlMainInformationDetail(source,mainTable,normInfosPDFGenerator);
 			
@@ -154,7 +154,7 @@ namespace DeviceHandler.Device
 
             INormTextDocumentMainInfoExtractor normMainInfosGenerator = TextDocumentNormCreator(source);
             if (normMainInfosGenerator == null)
-                throw new Exception(Originator.LangHandAss.Error4);
+                throw new Exception(Originator.LangHandAss.UnknownMethod);
 			
 			TxtContentGenerator.AddDTLMainInformationDetail(source, ref content, normMainInfosGenerator);
 

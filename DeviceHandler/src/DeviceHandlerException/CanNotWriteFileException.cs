@@ -23,7 +23,7 @@ namespace DeviceHandler.DeviceHandlerException
         /// Ctor with default Exception Message
         /// </summary>
         public CanNotWriteFileException()
-            : base(Originator.LangHandAss.Error5)
+            : base(Originator.LangHandAss.CanNotReadOrWriteFile)
         {
         }
 	}

@@ -210,7 +210,7 @@ namespace DeviceHandler.Norm
                 return "IEC156 Fig. I";
             if (elec == "2")
                 return "ASTM D 877";
-            return Originator.LangHandAss.Error2;
+            return Originator.LangHandAss.UnknownElectrodes;
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace DeviceHandler.Norm
 							new CellInfo(Originator.LangHandAss.Temperature + ":"),
 							new CellInfo(Norm.GetValue(source, "stopcause") == "0" ? tmp : "-.-", true),
 							new CellInfo(Norm.GetValue(source, "tempunit") == "0" ?
-								Originator.LangHandAss.Cc : Originator.LangHandAss.Fc)
+								Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)
 						}
                 };
                 tableInfo.Rows.Add(row);
@@ -539,7 +539,7 @@ namespace DeviceHandler.Norm
                     default:
                         // Any measreshandle value outside 0 to 5 aborts the whole report with an
                         // exception, not just this row.
-                        throw new Exception(Originator.LangHandAss.Error1);
+                        throw new Exception(Originator.LangHandAss.UnknownMeasResHandle);
                 }
                 if (!string.IsNullOrEmpty(ch))
                 {
@@ -973,11 +973,11 @@ namespace DeviceHandler.Norm
 
                 if (Norm.GetValue(source, "tempunit") == "0")
                 {
-                    content += Originator.LangHandAss.Cc + "\r\n\r\n";
+                    content += Originator.LangHandAss.DegreeCelsius + "\r\n\r\n";
                 }
                 else
                 {
-                    content += Originator.LangHandAss.Fc + "\r\n\r\n";
+                    content += Originator.LangHandAss.DegreeFahrenheit + "\r\n\r\n";
                 }
 
                 Int32 chargeCount;
@@ -1098,7 +1098,7 @@ namespace DeviceHandler.Norm
                             content += Originator.LangHandAss.Test + " " + i + ":\t\t\t";
                         break;
                     default:
-                        throw new Exception(Originator.LangHandAss.Error1);
+                        throw new Exception(Originator.LangHandAss.UnknownMeasResHandle);
                 }
 
                 // Back to zero-based for the value keys and for the loop increment.

@@ -207,7 +207,7 @@ namespace DeviceHandler.Norm
                 actRow = new RowInfo { Cells = 
                 { new CellInfo(Originator.LangHandAss.TestTemperature + ":"),
                     new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr)).ToString("##.0")),
-                    new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.Cc : Originator.LangHandAss.Fc)
+                    new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)
                 }};
                 tableInfo.Rows.Add(actRow);
             }     
@@ -255,7 +255,7 @@ namespace DeviceHandler.Norm
             {
                 Cells ={new CellInfo(Originator.LangHandAss.TestTemperature + ":"),
                                       new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr)).ToString("##.0")),
-                                      new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.Cc : Originator.LangHandAss.Fc)}
+                                      new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)}
             };
             tableInfo.Rows.Add(actRow);
         }
@@ -649,7 +649,7 @@ namespace DeviceHandler.Norm
                 // The text temperature uses the default double formatting, not "##.0". For
                 // example, 20 prints as "20" here but as "20.0" in the PDF.
                 content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr));
-                if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.Cc; else content = content + " " + Originator.LangHandAss.Fc;
+                if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.DegreeCelsius; else content = content + " " + Originator.LangHandAss.DegreeFahrenheit;
                 content = content + "\r\n";
             }
         }
@@ -686,7 +686,7 @@ namespace DeviceHandler.Norm
             // Add test temperature
             content = content + Originator.LangHandAss.TestTemperature + ":\t";
             content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr));
-            if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.Cc; else content = content + " " + Originator.LangHandAss.Fc;
+            if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.DegreeCelsius; else content = content + " " + Originator.LangHandAss.DegreeFahrenheit;
             content = content + "\r\n";
 
 

@@ -58,7 +58,7 @@ namespace DeviceHandler.Norm.DPA75C
         }
 
         /// <summary>
-        /// Codes "0" to "2" map to electrode names. Any other value gives Error2.
+        /// Codes "0" to "2" map to electrode names. Any other value gives UnknownElectrodes.
         /// </summary>
         protected override string GetElectrodeName(string elec)
         {
@@ -71,7 +71,7 @@ namespace DeviceHandler.Norm.DPA75C
             if(elec == "2")
                 return Originator.LangHandAss.Classic;
 
-            return Originator.LangHandAss.Error2;
+            return Originator.LangHandAss.UnknownElectrodes;
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace DeviceHandler.Norm.DPA75C
             else if (elec == "2")
                 return Originator.LangHandAss.Classic;
             else //Error
-                return Originator.LangHandAss.Error2;
+                return Originator.LangHandAss.UnknownElectrodes;
         }
 
         public override void AddStandardSpecificTxt(ref string source, ref string content)

@@ -18,7 +18,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Printed in mm in both the PDF and the text report.
         /// </summary>
-        private const double ElectroneDiameter = 25.4;
+        private const double ElectrodeDiameter = 25.4;
         public override Chart GenerateChart(string source)
         {
            
@@ -134,7 +134,7 @@ namespace DeviceHandler.Norm.DPA75C
                 row.Cells.Add(new CellInfo(Originator.LangHandAss.ElectrodeDiameter + ":"));
                 // ToString uses the current culture, so 25.4 prints "25,4" under a comma-decimal
                 // culture.
-                row.Cells.Add(new CellInfo(ElectroneDiameter.ToString(), true));
+                row.Cells.Add(new CellInfo(ElectrodeDiameter.ToString(), true));
                 row.Cells.Add(new CellInfo(Originator.LangHandAss.Mm));
             }
             else
@@ -148,14 +148,14 @@ namespace DeviceHandler.Norm.DPA75C
 
                 row = tableInfo.Rows[1];
                 row.Cells.Add(new CellInfo(Originator.LangHandAss.ElectrodeDiameter + ":"));
-                row.Cells.Add(new CellInfo(ElectroneDiameter.ToString(), true));
+                row.Cells.Add(new CellInfo(ElectrodeDiameter.ToString(), true));
                 row.Cells.Add(new CellInfo(Originator.LangHandAss.Mm));
             }
         }
 
         /// <summary>
         /// Electrode codes "0", "1" and "2" map to names. Any other value, including null, gives
-        /// Error2.
+        /// UnknownElectrodes.
         /// </summary>
         protected override string GetElectrodeName(string elec)
         {
@@ -168,7 +168,7 @@ namespace DeviceHandler.Norm.DPA75C
             if(elec == "2")
                 return Originator.LangHandAss.Classic;
             
-            return Originator.LangHandAss.Error2;
+            return Originator.LangHandAss.UnknownElectrodes;
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace DeviceHandler.Norm.DPA75C
                  base.AddStandardSpecificTxt(ref source, ref content);
                 content += String.Format("{0}: \t{1}  {2}\r\n",
                                               Originator.LangHandAss.ElectrodeDiameter,
-                                              ElectroneDiameter,
+                                              ElectrodeDiameter,
                                               Originator.LangHandAss.Mm);
              }
             else
@@ -190,7 +190,7 @@ namespace DeviceHandler.Norm.DPA75C
                  content += Originator.LangHandAss.StandardSpecific + " \r\n\r\n";
                   content += String.Format("{0}: \t{1}  {2}\r\n",
                                               Originator.LangHandAss.ElectrodeDiameter,
-                                              ElectroneDiameter,
+                                              ElectrodeDiameter,
                                                Originator.LangHandAss.Mm);
 
              }

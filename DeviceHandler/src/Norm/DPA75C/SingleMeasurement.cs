@@ -58,7 +58,7 @@ namespace DeviceHandler.Norm.DPA75C
                     {
                         new CellInfo(String.Format("{0}:", Originator.LangHandAss.Temperature)), 
                         new CellInfo(tempString,true),
-                        new CellInfo(ValueFinder.ValueFinder.GetValue(source,"tempunit")=="0"?Originator.LangHandAss.Cc:Originator.LangHandAss.Fc)
+                        new CellInfo(ValueFinder.ValueFinder.GetValue(source,"tempunit")=="0"?Originator.LangHandAss.DegreeCelsius:Originator.LangHandAss.DegreeFahrenheit)
                     }
                 };
                 tableInfo.Rows.Add(row);

@@ -139,11 +139,11 @@ namespace DeviceHandler.Norm.DPA75C
             row.Cells.Add(new CellInfo((ValueFinder.ValueFinder.GetValue(source, "stopcause") == "0") ? temp : "-.-", true));
             if (ValueFinder.ValueFinder.GetValue(source, "tempunit") == "0")
             {
-                row.Cells.Add(new CellInfo(LangHandAss.Cc));
+                row.Cells.Add(new CellInfo(LangHandAss.DegreeCelsius));
             }
             else
             {
-                row.Cells.Add(new CellInfo(LangHandAss.Fc));
+                row.Cells.Add(new CellInfo(LangHandAss.DegreeFahrenheit));
             }
             tableInfo.Rows.Add(row);
 
@@ -459,11 +459,11 @@ namespace DeviceHandler.Norm.DPA75C
                 content += "-.-" + " ";
             if (ValueFinder.ValueFinder.GetValue(source, "tempunit") == "0")
             {
-                content += LangHandAss.Cc + "\r\n\r\n";
+                content += LangHandAss.DegreeCelsius + "\r\n\r\n";
             }
             else
             {
-                content += LangHandAss.Fc + "\r\n\r\n";
+                content += LangHandAss.DegreeFahrenheit + "\r\n\r\n";
             }
             //................
             bool measStepVoltOutsideToleranceFound = false;

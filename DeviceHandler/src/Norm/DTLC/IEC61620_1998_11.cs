@@ -106,15 +106,15 @@ namespace DeviceHandler.Norm.DTLC
                 row = new RowInfo() ;
                 row.Cells.Add(new CellInfo( Originator.LangHandAss.TestTemperature + ":"));
                 row.Cells.Add(new CellInfo( ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr).ToString()));
-                // A TempUnit of 0 picks the Cc unit, and any other value picks Fc.
+                // A TempUnit of 0 picks degrees Celsius, and any other value degrees Fahrenheit.
                 if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source,
                     chargeNr, stepNr) == 0)
                 {
-                    row.Cells.Add(new CellInfo( Originator.LangHandAss.Cc));
+                    row.Cells.Add(new CellInfo( Originator.LangHandAss.DegreeCelsius));
                 }
                 else
                 {
-                    row.Cells.Add(new CellInfo( Originator.LangHandAss.Fc));
+                    row.Cells.Add(new CellInfo( Originator.LangHandAss.DegreeFahrenheit));
                 }
                 tableInfo.Rows.Add(row);               
             }
@@ -200,9 +200,9 @@ namespace DeviceHandler.Norm.DTLC
                 // Appended with the default double-to-string conversion, as in the PDF row.
                 content += ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr);
                 if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit,ref source, chargeNr, stepNr) == 0)
-                    content += " " + Originator.LangHandAss.Cc;
+                    content += " " + Originator.LangHandAss.DegreeCelsius;
                 else
-                    content += " " + Originator.LangHandAss.Fc;
+                    content += " " + Originator.LangHandAss.DegreeFahrenheit;
                 content += "\r\n";
             }           
         }
