@@ -275,12 +275,6 @@ namespace DeviceHandler.Device
             SetTextFileModificationDate(source, filename);
         }
 
-        /// <summary>
-        /// Sets the modification date of a text file so that it contains the date of the measurement. This only works for text files as PDfs are 
-        /// very difficult to deal with.
-        /// </summary>
-        /// <param name="source">Source data from device.</param>
-        /// <param name="filePath">Path of the file for which the modification times should be set.</param>
         private static string ToFileName(string name)
         {
             if (name == null)
@@ -290,6 +284,12 @@ namespace DeviceHandler.Device
             return name;
         }
 
+        /// <summary>
+        /// Sets the modification date of a text file so that it contains the date of the measurement. This only works for text files as PDfs are 
+        /// very difficult to deal with.
+        /// </summary>
+        /// <param name="source">Source data from device.</param>
+        /// <param name="filePath">Path of the file for which the modification times should be set.</param>
         private static void SetTextFileModificationDate(string source, string filePath)
         {
             // Parsed again from source; it throws for a malformed "measdt" just as in the caller.

@@ -78,10 +78,9 @@ namespace DeviceHandler.DynamicPDF
 
         internal Cell2 CreateCell(Row2 row)
         {
-            var formattedText = Text;
             Cell2 cell;
             if (PageElement == null)
-                cell = row.Cells.Add(formattedText.Ligaturize());
+                cell = row.Cells.Add(Text.Ligaturize());
             else
                 cell = row.Cells.Add(PageElement);
             cell.ColumnSpan = ColumnSpan;

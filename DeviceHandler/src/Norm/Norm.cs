@@ -244,14 +244,14 @@ namespace DeviceHandler.Norm
             primaryYAxis.MajorTickMarks.Visible = false;
             primaryYAxis.MinorTickMarks.Visible = false;
             primaryYAxis.Labels.AutoLabels = false;
-            float er = 0;
+            float labelValue = 0;
             // Labels run from 0 up to but not including Max, so with Max 100 and Interval 20 they
             // read 0.0 to 80.0 and the top gridline has no label. An Interval of zero or below
             // never ends this loop.
-            while (er < primaryYAxis.Max)
+            while (labelValue < primaryYAxis.Max)
             {
-                primaryYAxis.Labels.Add(new NumericYAxisLabel(er.ToString("0.0"), er));
-                er = er + primaryYAxis.Interval;
+                primaryYAxis.Labels.Add(new NumericYAxisLabel(labelValue.ToString("0.0"), labelValue));
+                labelValue = labelValue + primaryYAxis.Interval;
             }
 
             // These extra axes carry no labels and are anchored on the opposite side, so they only
@@ -259,16 +259,14 @@ namespace DeviceHandler.Norm
             IndexedXAxis axis = new IndexedXAxis();
             axis.LineColor = RgbColor.DarkGray;
             axis.AnchorType = XAxisAnchorType.ValueOnOppositeAxis;
-            IndexedXAxis et = axis;
-            et.Labels.Visible = false;
-            chart.PrimaryPlotArea.XAxes.Add(et);
+            axis.Labels.Visible = false;
+            chart.PrimaryPlotArea.XAxes.Add(axis);
 
             IndexedYAxis yAxis = new IndexedYAxis();
             yAxis.LineColor = RgbColor.DarkGray;
             yAxis.AnchorType = YAxisAnchorType.ValueOnOppositeAxis;
-            IndexedYAxis eu = yAxis;
-            eu.Labels.Visible = false;
-            chart.PrimaryPlotArea.YAxes.Add(eu);
+            yAxis.Labels.Visible = false;
+            chart.PrimaryPlotArea.YAxes.Add(yAxis);
         }
     }
 }

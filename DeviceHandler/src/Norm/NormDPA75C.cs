@@ -35,13 +35,13 @@ namespace DeviceHandler.Norm
             tableInfo.Rows.Add(row);
 
             row = new RowInfo { Cells = { new CellInfo(Originator.LangHandAss.Electrode + ":") } };
-            var elec = Norm.GetValue(source, "electrodes");
+            var electrode = Norm.GetValue(source, "electrodes");
             Image img = null;
-            if (elec == "0")
+            if (electrode == "0")
                 img = new Image(SoftwareInstallationPath + "\\Images\\isoElecMushroom.bmp", 0, 0);
-            else if (elec == "1")
+            else if (electrode == "1")
                 img = new Image(SoftwareInstallationPath + "\\Images\\isoElecBall.bmp", 0, 0);
-            else if (elec == "2")
+            else if (electrode == "2")
                 img = new Image(SoftwareInstallationPath + "\\Images\\isoElecClassic.bmp", 0, 0);
             // An unknown electrode code leaves the image column empty but still takes two columns,
             // so the row keeps its three columns. Only an image row spans the next row as well.
@@ -68,7 +68,7 @@ namespace DeviceHandler.Norm
                 Cells =
 					{
 						new CellInfo(),
-						new CellInfo(GetElectrodeName(elec), true) { ColumnSpan = 2 }
+						new CellInfo(GetElectrodeName(electrode), true) { ColumnSpan = 2 }
 					}
             };
             tableInfo.Rows.Add(row);
@@ -231,7 +231,7 @@ namespace DeviceHandler.Norm
 
             // The pause block takes four rows, or five when the second stirrer pause is shown.
             // rowNr carries on from there.
-            rowNr = AddStandardSpeceficPause(source, tableInfo, rowNr);
+            rowNr = AddStandardSpecificPause(source, tableInfo, rowNr);
 
             row = tableInfo.Rows[rowNr++];
             row.Cells.Add(new CellInfo(Originator.LangHandAss.RateOfRise + ":"));
@@ -265,7 +265,7 @@ namespace DeviceHandler.Norm
         /// The order of these calls fixes the row order in the printed pause block. Each call
         /// returns the next free row index.
         /// </summary>
-        protected virtual int AddStandardSpeceficPause(String source, TableInfo tableInfo, Int32 rowNumber)
+        protected virtual int AddStandardSpecificPause(String source, TableInfo tableInfo, Int32 rowNumber)
         {
             rowNumber = PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = PrintFirstPause(source, tableInfo, rowNumber);
@@ -366,16 +366,16 @@ namespace DeviceHandler.Norm
             }
             if (measserExists)
             {
-                var tmp = Norm.GetValue(source, "temperature");
+                var temperature = Norm.GetValue(source, "temperature");
                 // Drops the last character of the stored temperature before printing. An empty
                 // value makes Substring throw here.
-                tmp = tmp.Substring(0, tmp.Length - 1);
+                temperature = temperature.Substring(0, temperature.Length - 1);
                 row = new RowInfo
                 {
                     Cells =
 						{
 							new CellInfo(Originator.LangHandAss.Temperature + ":"),
-							new CellInfo(Norm.GetValue(source, "stopcause") == "0" ? tmp : "-.-", true),
+							new CellInfo(Norm.GetValue(source, "stopcause") == "0" ? temperature : "-.-", true),
 							new CellInfo(Norm.GetValue(source, "tempunit") == "0" ?
 								Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)
 						}
@@ -503,78 +503,78 @@ namespace DeviceHandler.Norm
 
             // Convert.ToInt16 throws when the count is beyond the short range, and it rounds a
             // fractional count, so 2.5 becomes 2.
-            var chargeCount = Convert.ToInt16(ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.MeasurementsNumber, ref source, "measSer" + chargeNr));
+            var testCount = Convert.ToInt16(ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.MeasurementsNumber, ref source, "measSer" + chargeNr));
 
             var outOfNorm = false;
-            for (var i = 0; i < chargeCount; ++i)
+            for (var i = 0; i < testCount; ++i)
             {
-                string ch, except;
+                string marker, prefix;
                 switch (Norm.GetValue(source, "measreshandle"))
                 {
                     case "0":
-                        ch = string.Empty;
+                        marker = string.Empty;
                         break;
                     case "1":
-                        ch = i == 0 ? "*" : string.Empty;
+                        marker = i == 0 ? "*" : string.Empty;
                         break;
                     case "2":
                         // The marker goes on the last test of the filling: i is zero-based here,
-                        // so i + 1 equals chargeCount only on the final row.
-                        ch = i + 1 == chargeCount ? "*" : string.Empty;
+                        // so i + 1 equals testCount only on the final row.
+                        marker = i + 1 == testCount ? "*" : string.Empty;
                         break;
                     case "3":
-                        ch = i == 0 || i + 1 == chargeCount ? "*" : string.Empty;
+                        marker = i == 0 || i + 1 == testCount ? "*" : string.Empty;
                         break;
                     case "4":
                         // A value is compared to the filling's highest value with exact equality.
                         // If several tests share the highest value, each of them gets the marker.
-                        ch = (ValueFinderDPA.GetConcreteTestValue(ref source,
+                        marker = (ValueFinderDPA.GetConcreteTestValue(ref source,
                             "MeasSer" + chargeNr + "Value" + i) == ValueFinderDPA.GetHighestValueInCharge(ref source, chargeNr)) ? "*" : string.Empty;
                         break;
                     case "5":
                         var indexes = ValueFinderDPA.GetIgnoreIndexes(source, chargeNr);
                         // A null index list means nothing is marked, not a failure.
-                        ch = (indexes != null && indexes.Contains(i)) ? "*" : string.Empty;
+                        marker = (indexes != null && indexes.Contains(i)) ? "*" : string.Empty;
                         break;
                     default:
                         // Any measreshandle value outside 0 to 5 aborts the whole report with an
                         // exception, not just this row.
                         throw new Exception(Originator.LangHandAss.UnknownMeasResHandle);
                 }
-                if (!string.IsNullOrEmpty(ch))
+                if (!string.IsNullOrEmpty(marker))
                 {
-                    ch = " " + ch;
+                    marker = " " + marker;
                 }
                 // The prefix comes from two flags. A test without a true breakdown reading gets
                 // ">", and a test out of its classification tolerance gets "*". When both apply,
                 // the result is "*>". Any "*" prefix makes the tolerance note print after the
                 // filling.
-                if (ValueFinderDPA.GetGotTruhMeasurement(ref source, "MeasSer" + chargeNr + "Value" + i))
+                if (ValueFinderDPA.GetGotTrueMeasurement(ref source, "MeasSer" + chargeNr + "Value" + i))
                 {
                     if (!ValueFinderDPA.IsRBMClassification(ref source, "MeasSer" + chargeNr + "Value" + i))
-                        except = string.Empty;
+                        prefix = string.Empty;
                     else
                     {
                         outOfNorm = true;
-                        except = "*";
+                        prefix = "*";
                     }
                 }
                 else
                 {
                     if (!ValueFinderDPA.IsRBMClassification(ref source, "MeasSer" + chargeNr + "Value" + i))
-                        except = ">";
+                        prefix = ">";
                     else
                     {
                         outOfNorm = true;
-                        except = "*>";
+                        prefix = "*>";
                     }
                 }
                 row = new RowInfo
                 {
                     Cells =
 						{
-							new CellInfo(Originator.LangHandAss.Test + " \u200E" + (i + 1) + "\u200F" + ch + ":"),
-							new CellInfo(except + ValueFinderDPA.GetConcreteTestValue(ref source, "MeasSer" + chargeNr + "Value" + i).ToString("#0.0"), true),
+							new CellInfo(Originator.LangHandAss.Test + " \u200E" + (i + 1) + "\u200F" + marker + ":"),
+							new CellInfo(prefix + ValueFinderDPA.GetConcreteTestValue(ref source, "MeasSer" + chargeNr + "Value" + i).ToString("#0.0"), true),
 							new CellInfo(Originator.LangHandAss.KV)
 						}
                 };
@@ -605,7 +605,7 @@ namespace DeviceHandler.Norm
             // Per-filling statistics are skipped when the average is exactly 0, which is taken as
             // no average available.
             if (ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.Average, ref source, "measser" + chargeNr) != 0 && Norm.GetValue(source, "measser") != "0")
-                AddGernealValueInformationOneSeries(source, tableInfo, chargeNr.ToString());
+                AddGeneralValueInformationOneSeries(source, tableInfo, chargeNr.ToString());
 
             var err = ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.NormError, ref source, "MeasSer" + chargeNr);
             // Codes 1 to 10 map to evaluation texts, and codes 3 and 4 print the same text. Any
@@ -692,7 +692,7 @@ namespace DeviceHandler.Norm
             bool multi = Norm.GetValue(source, "measser") != "1";
             if (!(multi))
             {
-                AddGernealValueInformationOneSeries(source, tableInfo, "0");
+                AddGeneralValueInformationOneSeries(source, tableInfo, "0");
             }
             else
             {
@@ -731,7 +731,7 @@ namespace DeviceHandler.Norm
             }
         }
 
-        private static void AddGernealValueInformationOneSeries(String source, TableInfo tableInfo, string chargeNr)
+        private static void AddGeneralValueInformationOneSeries(String source, TableInfo tableInfo, string chargeNr)
         {
             var row = new RowInfo { Cells = { new CellInfo { ColumnSpan = 3 } } };
             tableInfo.Rows.Add(row);
@@ -779,10 +779,10 @@ namespace DeviceHandler.Norm
         /// </summary>
         public override Chart GenerateChart(String source)
         {
-            Int32 tmp;
-            if (!Int32.TryParse(Norm.GetValue(source, "numoftests"), out tmp))
+            Int32 numberOfTests;
+            if (!Int32.TryParse(Norm.GetValue(source, "numoftests"), out numberOfTests))
                 return null;
-            if (tmp <= 1)
+            if (numberOfTests <= 1)
                 return null;
             if (Norm.GetValue(source, "stopcause") != "0")
                 return null;
@@ -797,7 +797,7 @@ namespace DeviceHandler.Norm
 
             var yAxis = new NumericYAxis();
 
-            var pa = chart.PrimaryPlotArea;
+            var plotArea = chart.PrimaryPlotArea;
 
             for (var i = 0; i < chargeCount; ++i)
             {
@@ -813,10 +813,10 @@ namespace DeviceHandler.Norm
 
                 // The cast truncates a fractional count, so 4.7 values gives an array of 4.
                 var values = new Single[(Int32)chargeValueCount];
-                var tmpString = "measser" + i + "Value";
+                var valueKeyPrefix = "measser" + i + "Value";
                 for (var j = 0; j < values.Length; ++j)
                 {
-                    values[j] = (Single)ValueFinderDPA.GetConcreteTestValue(ref source, tmpString + j);
+                    values[j] = (Single)ValueFinderDPA.GetConcreteTestValue(ref source, valueKeyPrefix + j);
                 }
                 series.Values.Add(values);
 
@@ -843,7 +843,7 @@ namespace DeviceHandler.Norm
                     series.Marker = ceTe.DynamicPDF.PageElements.Charting.Marker.GetDiamond(5);
                 }
 
-                pa.Series.Add(series);
+                plotArea.Series.Add(series);
             }
 
             ChartCalib(source, chart, Originator.LangHandAss.NominalVoltage + " " + Originator.LangHandAss.KV, Originator.LangHandAss.Test);
@@ -898,7 +898,7 @@ namespace DeviceHandler.Norm
 
         public override void AddStandardSpecificTxt(ref string source, ref string content)
         {
-            AddMainInfoStandrdSpecificText(ref source, ref content);
+            AddMainInfoStandardSpecificText(ref source, ref content);
             content = AddContinuousStirringStandardSpecificText(source, content);
             content = AddFatigueTestInfoStandardSpecificText(source, content);
             content = AddTemplateInfoStandardSpecificText(source, content);
@@ -932,7 +932,7 @@ namespace DeviceHandler.Norm
             return content;
         }
 
-        protected virtual void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected virtual void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
             content += Originator.LangHandAss.StandardSpecific + "\r\n\r\n";
             content += Originator.LangHandAss.Pause + ":" + "\r\n";
@@ -963,11 +963,11 @@ namespace DeviceHandler.Norm
             }
             if (measserExists)
             {
-                var tmp = Norm.GetValue(source, "temperature");
-                tmp = tmp.Substring(0, tmp.Length - 1);
+                var temperature = Norm.GetValue(source, "temperature");
+                temperature = temperature.Substring(0, temperature.Length - 1);
                 content += Originator.LangHandAss.Temperature + ": \t\t";
                 if (Norm.GetValue(source, "stopcause") == "0")
-                    content += tmp + " ";
+                    content += temperature + " ";
                 else
                     content += "-.- ";
 
@@ -1032,11 +1032,11 @@ namespace DeviceHandler.Norm
                 content += Originator.LangHandAss.Filling + " " + (Convert.ToInt16(chargeNr) + 1) + "\r\n";
             }
 
-            var chargeCount = ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.MeasurementsNumber, ref source, "measSer" + chargeNr);
+            var testCount = ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.MeasurementsNumber, ref source, "measSer" + chargeNr);
 
             bool outOfNorm = false;
 
-            for (var i = 0; i < Convert.ToInt16(chargeCount); ++i)
+            for (var i = 0; i < Convert.ToInt16(testCount); ++i)
             {
                 // The counter is moved to one-based for the labels and moved back at the end of
                 // the switch. Every case must leave i unchanged, or the loop skips or repeats
@@ -1058,7 +1058,7 @@ namespace DeviceHandler.Norm
                         }
                         break;
                     case "2":
-                        if (i == Convert.ToInt16(chargeCount))
+                        if (i == Convert.ToInt16(testCount))
                         {
                             content += Originator.LangHandAss.Test + " " + i + " :*\t\t";
                         }
@@ -1068,7 +1068,7 @@ namespace DeviceHandler.Norm
                         }
                         break;
                     case "3":
-                        if (i == 1 || i == Convert.ToInt16(chargeCount))
+                        if (i == 1 || i == Convert.ToInt16(testCount))
                         {
                             content += Originator.LangHandAss.Test + " " + i + " :*\t\t";
                         }
@@ -1080,8 +1080,8 @@ namespace DeviceHandler.Norm
                     case "4":
                         // The value key is zero-based, so it uses i - 1 while i is still one-based
                         // here.
-                        var tmp = i - 1;
-                        if (ValueFinderDPA.GetConcreteTestValue(ref source, "MeasSer" + chargeNr + "Value" + tmp) == ValueFinderDPA.GetHighestValueInCharge(ref source, Convert.ToInt16(chargeNr)))
+                        var valueIndex = i - 1;
+                        if (ValueFinderDPA.GetConcreteTestValue(ref source, "MeasSer" + chargeNr + "Value" + valueIndex) == ValueFinderDPA.GetHighestValueInCharge(ref source, Convert.ToInt16(chargeNr)))
                         {
                             content += Originator.LangHandAss.Test + " " + i + " :*\t\t";
                         }
@@ -1103,7 +1103,7 @@ namespace DeviceHandler.Norm
 
                 // Back to zero-based for the value keys and for the loop increment.
                 i = i - 1;
-                if (ValueFinderDPA.GetGotTruhMeasurement(ref source, "MeasSer" + chargeNr + "Value" + i))
+                if (ValueFinderDPA.GetGotTrueMeasurement(ref source, "MeasSer" + chargeNr + "Value" + i))
                 {
                     if (!ValueFinderDPA.IsRBMClassification(ref source, "MeasSer" + chargeNr + "Value" + i))
                         content += ValueFinderDPA.GetConcreteTestValue(ref source, "MeasSer" + chargeNr + "Value" + i).ToString("##.0");
@@ -1138,7 +1138,7 @@ namespace DeviceHandler.Norm
             }
 
             if (ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.Average, ref source, "measser" + chargeNr) != 0 && Norm.GetValue(source, "measser") != "0")
-                AddGernealValueInformationOneSeriesTxt(ref source, ref content, chargeNr);
+                AddGeneralValueInformationOneSeriesTxt(ref source, ref content, chargeNr);
 
             var err = ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.NormError, ref source, "MeasSer" + chargeNr);
             if (err != 0)
@@ -1202,7 +1202,7 @@ namespace DeviceHandler.Norm
             multi = false;
             if (!(multi))
             {
-                AddGernealValueInformationOneSeriesTxt(ref source, ref content, "0");
+                AddGeneralValueInformationOneSeriesTxt(ref source, ref content, "0");
             }
             else
             {
@@ -1221,7 +1221,7 @@ namespace DeviceHandler.Norm
             }
         }
 
-        private static void AddGernealValueInformationOneSeriesTxt(ref String source, ref string content, string chargeNr)
+        private static void AddGeneralValueInformationOneSeriesTxt(ref String source, ref string content, string chargeNr)
         {
             content += Originator.LangHandAss.AvgValue + ":" + "\t\t\t\t";
             content += ValueFinderDPA.GetMeasSerXValue(ValueFinderDPA.MeasSerXValueTypes.Average, ref source, "MeasSer" + chargeNr).ToString("#0.0");
@@ -1240,7 +1240,7 @@ namespace DeviceHandler.Norm
         /// This is the pause block without the stirrer lines. It is kept for derived norms whose
         /// inline devices have no stirrer.
         /// </summary>
-        protected static void PrintStandardSpeceficTxtWithoutStirrerForInline(ref String source, ref string content)
+        protected static void PrintStandardSpecificTxtWithoutStirrerForInline(ref String source, ref string content)
         {
             content += Originator.LangHandAss.StandardSpecific + "\r\n\r\n";
             content += Originator.LangHandAss.Pause + ":" + "\r\n";

@@ -191,14 +191,14 @@ namespace DeviceHandler.Norm
                 // Add test voltage
                 RowInfo actRow = new RowInfo { Cells = 
                 {new CellInfo(Originator.LangHandAss.TestVoltage + ":"),
-                    new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)).ToString("#####.0")),
+                    new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr).ToString("#####.0")),
                     new CellInfo(Originator.LangHandAss.VDC)
                 }};
                 tableInfo.Rows.Add(actRow);
 
                 // Add test voltage in MM
                 actRow = new RowInfo { Cells = 
-                {new CellInfo(),  new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)/2).ToString("#####.0")),
+                {new CellInfo(),  new CellInfo((ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr) / 2).ToString("#####.0")),
                     new CellInfo(Originator.LangHandAss.VDCMM)
                 }};
                 tableInfo.Rows.Add(actRow);   
@@ -206,7 +206,7 @@ namespace DeviceHandler.Norm
                 // Add test temperature
                 actRow = new RowInfo { Cells = 
                 { new CellInfo(Originator.LangHandAss.TestTemperature + ":"),
-                    new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr)).ToString("##.0")),
+                    new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr).ToString("##.0")),
                     new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)
                 }};
                 tableInfo.Rows.Add(actRow);
@@ -217,7 +217,7 @@ namespace DeviceHandler.Norm
         {
             // Add value epsilon r
             RowInfo actRow = new RowInfo { Cells = { new CellInfo(Originator.LangHandAss.Epsilon + ":"),
-                                                     new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueEr, ref source, chargeNr, stepNr)).ToString("#0.00")),
+                                                     new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueEr, ref source, chargeNr, stepNr).ToString("#0.00")),
                                                      new CellInfo()
             }};
             tableInfo.Rows.Add(actRow);
@@ -230,14 +230,14 @@ namespace DeviceHandler.Norm
             // add test voltage
             actRow = new RowInfo { Cells =
             {new CellInfo(Originator.LangHandAss.TestVoltage + ":"), 
-                new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)).ToString("#####.0")), 
+                new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr).ToString("#####.0")), 
                 new CellInfo(Originator.LangHandAss.VAC)
             }};
             tableInfo.Rows.Add(actRow);
 
             // add test voltage in MM
             actRow = new RowInfo { Cells = 
-            {new CellInfo(), new CellInfo((((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr))/2).ToString("#####.0")), 
+            {new CellInfo(), new CellInfo((ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)/2).ToString("#####.0")), 
                 new CellInfo(Originator.LangHandAss.VACMM)
             }};
             tableInfo.Rows.Add(actRow);    
@@ -245,7 +245,7 @@ namespace DeviceHandler.Norm
             // add test frequency
             actRow = new RowInfo { Cells = 
             {new CellInfo(Originator.LangHandAss.TestFrequency + ":"),
-                new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Frequenz, ref source, chargeNr, stepNr)).ToString("##.0")),
+                new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Frequenz, ref source, chargeNr, stepNr).ToString("##.0")),
                 new CellInfo(Originator.LangHandAss.Hz)
             }};
             tableInfo.Rows.Add(actRow);
@@ -254,7 +254,7 @@ namespace DeviceHandler.Norm
             actRow = new RowInfo
             {
                 Cells ={new CellInfo(Originator.LangHandAss.TestTemperature + ":"),
-                                      new CellInfo(((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr)).ToString("##.0")),
+                                      new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr).ToString("##.0")),
                                       new CellInfo(ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0 ? Originator.LangHandAss.DegreeCelsius : Originator.LangHandAss.DegreeFahrenheit)}
             };
             tableInfo.Rows.Add(actRow);
@@ -519,8 +519,8 @@ namespace DeviceHandler.Norm
         /// </summary>
         protected override float YAxisCalib(string source)
         {
-            double yMAx = ValueFinderDTLC.GetHighestValueInMeasurement(ref source);
-            return (float)yMAx * 1000 + GetMajorTick(source);
+            double highestValue = ValueFinderDTLC.GetHighestValueInMeasurement(ref source);
+            return (float)highestValue * 1000 + GetMajorTick(source);
         }
 
         /// <summary>
@@ -636,19 +636,19 @@ namespace DeviceHandler.Norm
                 // Add test voltage
 
                 content = content + Originator.LangHandAss.TestVoltage + ":\t\t";
-                content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)).ToString("#####.0") + " ";
+                content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr).ToString("#####.0") + " ";
                 content = content + Originator.LangHandAss.VDC + "\r\n";
 
                 // Add test voltage in MM
                 content = content + "\t\t\t";
-                content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr) / 2).ToString("#####.0") + " ";
+                content = content + (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr) / 2).ToString("#####.0") + " ";
                 content = content + Originator.LangHandAss.VDCMM + "\r\n";
 
                 // Add test temperature
                 content = content + Originator.LangHandAss.TestTemperature + ":\t";
                 // The text temperature uses the default double formatting, not "##.0". For
                 // example, 20 prints as "20" here but as "20.0" in the PDF.
-                content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr));
+                content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr);
                 if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.DegreeCelsius; else content = content + " " + Originator.LangHandAss.DegreeFahrenheit;
                 content = content + "\r\n";
             }
@@ -658,7 +658,7 @@ namespace DeviceHandler.Norm
         {
             // Add value epsilon r
             content = content + Originator.LangHandAss.Epsilon + ":\t\t";
-            content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueEr, ref source, chargeNr, stepNr)).ToString("#0.00") + "\r\n";
+            content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestValueEr, ref source, chargeNr, stepNr).ToString("#0.00") + "\r\n";
 
             // Add tan dela values
 
@@ -668,24 +668,24 @@ namespace DeviceHandler.Norm
 
             // Add test voltage
             content = content + Originator.LangHandAss.TestVoltage + ":\t\t";
-            content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr)).ToString("#####.0") + " ";
+            content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr).ToString("#####.0") + " ";
             content = content + Originator.LangHandAss.VAC + "\r\n";
 
             // Add test voltage in MM
             content = content + "\t\t\t";
-            content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr) / 2).ToString("#####.0") + " ";
+            content = content + (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TestVoltage, ref source, chargeNr, stepNr) / 2).ToString("#####.0") + " ";
             content = content + Originator.LangHandAss.VACMM + "\r\n";
 
             // Add test frequency
             content = content + Originator.LangHandAss.TestFrequency + ":\t\t";
             // The frequency is also unformatted here. For example, 50 prints as "50" where the PDF
             // shows "50.0".
-            content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Frequenz, ref source, chargeNr, stepNr));
+            content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Frequenz, ref source, chargeNr, stepNr);
             content = content + " " + Originator.LangHandAss.Hz + "\r\n";
 
             // Add test temperature
             content = content + Originator.LangHandAss.TestTemperature + ":\t";
-            content = content + ((double)ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr));
+            content = content + ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.Temperature, ref source, chargeNr, stepNr);
             if (ValueFinderDTLC.GetMeasSerXStepXValue(ValueFinderDTLC.MeasSerXStepX.TempUnit, ref source, chargeNr, stepNr) == 0) content = content + " " + Originator.LangHandAss.DegreeCelsius; else content = content + " " + Originator.LangHandAss.DegreeFahrenheit;
             content = content + "\r\n";
 
@@ -723,26 +723,26 @@ namespace DeviceHandler.Norm
             }
         }
 
-        protected virtual void AddTanDeltaValueText(ref string source, string chargeNr, string stepNr, ref string content, string einheit, string format = "0.000000")
+        protected virtual void AddTanDeltaValueText(ref string source, string chargeNr, string stepNr, ref string content, string unit, string format = "0.000000")
         {
             TargetFrequency targetFreq = GetSingleStepFrequenciesTanDeltaValues(source, chargeNr, stepNr);
             // Frequencies of 0.1 Hz or less are skipped here. The PDF variant uses 0.01, so the
             // two outputs can differ for very low frequencies.
             if (targetFreq.Value1 > 0.1)
             {
-                WriteFrequenciesTanDeltaValuesText(ref content, targetFreq.Value1, targetFreq.TanDelta1, einheit, format);
+                WriteFrequenciesTanDeltaValuesText(ref content, targetFreq.Value1, targetFreq.TanDelta1, unit, format);
             }
 
             if (targetFreq.Value2 > 0.1)
             {
-                WriteFrequenciesTanDeltaValuesText(ref content, targetFreq.Value2, targetFreq.TanDelta2, einheit, format);
+                WriteFrequenciesTanDeltaValuesText(ref content, targetFreq.Value2, targetFreq.TanDelta2, unit, format);
             }
         }
 
-        private static void WriteFrequenciesTanDeltaValuesText(ref string content, double freqVal, double tanDeltaVal, string einheit, string format)
+        private static void WriteFrequenciesTanDeltaValuesText(ref string content, double freqVal, double tanDeltaVal, string unit, string format)
         {
             content = content + "    " + Originator.LangHandAss.At + " "   + freqVal + " " + Originator.LangHandAss.Hz + ":\t\t";
-            content = content + tanDeltaVal.ToString(format) + " " + einheit + "\r\n";
+            content = content + tanDeltaVal.ToString(format) + " " + unit + "\r\n";
         }
 
 
@@ -752,11 +752,11 @@ namespace DeviceHandler.Norm
         {
             content = content + Originator.LangHandAss.MeasurmentResult + "\r\n";
 
-            int evaluation2;
+            int measSerCount;
             // A count of 0 or less, or an unparsable count, is reported as cancelled before the
             // first test. Any positive count writes the values and verdict.
-            int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out evaluation2);
-            if (evaluation2 > 0)
+            int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out measSerCount);
+            if (measSerCount > 0)
             {
                 AddMeasurmentResultValueTxt(ref source, ref content);
 

@@ -93,27 +93,27 @@ namespace DeviceHandler.ValueFinder
 			if (dtf == DateTimeFormat.ddMMyyHHmm)
 			{
 				DateTime dt;
-				bool b = DateTime.TryParseExact(strDate.Substring(0, 10), "ddMMyyHHmm", null,
+				bool parsed = DateTime.TryParseExact(strDate.Substring(0, 10), "ddMMyyHHmm", null,
 					System.Globalization.DateTimeStyles.AssumeLocal, out dt);
 				// On a parse failure the zero-padded input string is returned as it is instead of
 				// a formatted date.
-				if (b) strDate = dt.ToString("g");
+				if (parsed) strDate = dt.ToString("g");
 			}
 			else if (dtf == DateTimeFormat.yyyyMMddHHmmss)
 			{
 				DateTime dt;
-				bool b = DateTime.TryParseExact(strDate, "yyyyMMddHHmmss", null,
+				bool parsed = DateTime.TryParseExact(strDate, "yyyyMMddHHmmss", null,
 					System.Globalization.DateTimeStyles.AssumeLocal, out dt);
-				if (b) strDate = dt.ToString("g");
+				if (parsed) strDate = dt.ToString("g");
 			}
 			else
 			{
 				DateTime dt;
 				// The yyyyMMdd option still parses all 14 characters, and "d" then keeps only the
 				// date part in the current culture.
-				bool b = DateTime.TryParseExact(strDate, "yyyyMMddHHmmss", null,
+				bool parsed = DateTime.TryParseExact(strDate, "yyyyMMddHHmmss", null,
 					System.Globalization.DateTimeStyles.AssumeLocal, out dt);
-				if (b) strDate = dt.ToString("d");
+				if (parsed) strDate = dt.ToString("d");
 			}
 			return strDate;
 		}

@@ -193,9 +193,7 @@ namespace DeviceHandler.ValueFinder
 			double value = 0;
 			if (valueStr != null)
 			{
-				var valueStr2 = valueStr;
-				valueStr2 = valueStr2.Replace(",", ".");
-				value = double.Parse(valueStr2, CultureInfo.InvariantCulture);
+				value = double.Parse(valueStr.Replace(",", "."), CultureInfo.InvariantCulture);
 				// The fraction is dropped before dividing, e.g. 12345.7 gives (12345 + 0.00001) /
 				// 1000 = 12.34500001.
 				value = ((long)value + 0.00001) / 1000;
@@ -245,7 +243,7 @@ namespace DeviceHandler.ValueFinder
 		/// <summary>
 		/// True when the character right after the first slash is '0'; false without one.
 		/// </summary>
-		public static bool GetGotTruhMeasurement(ref string source, string measValue)
+		public static bool GetGotTrueMeasurement(ref string source, string measValue)
 		{
 			string val;
 			try
@@ -282,14 +280,14 @@ namespace DeviceHandler.ValueFinder
 		/// </summary>
 		public static double GetHighestValueInCharge(ref string source, int measCharge)
 		{
-			var sMeasCharge = measCharge.ToString();
+			var measChargeText = measCharge.ToString();
 			var highestValue = 0.0;
 
-			var measValues = GetMeasSerXValue(MeasSerXValueTypes.MeasurementsNumber, ref source, "MeasSer" + sMeasCharge);
+			var measValues = GetMeasSerXValue(MeasSerXValueTypes.MeasurementsNumber, ref source, "MeasSer" + measChargeText);
 
 			for (var i = 0.0; i < measValues; i++)
 			{
-				double currentValue = GetConcreteTestValue(ref source, "MeasSer" + sMeasCharge + "Value" + i);
+				double currentValue = GetConcreteTestValue(ref source, "MeasSer" + measChargeText + "Value" + i);
 				if (highestValue < currentValue) highestValue = currentValue;
 			}
 			return highestValue;
@@ -303,10 +301,10 @@ namespace DeviceHandler.ValueFinder
 		{
 			var highestValue = 0.0;
 
-			int sMeasSer;
-			if (!int.TryParse(GetValue(source, "MeasSer"), out sMeasSer)) return 0;
+			int measSerCount;
+			if (!int.TryParse(GetValue(source, "MeasSer"), out measSerCount)) return 0;
 
-			for (var i = 0; i < sMeasSer; i++)
+			for (var i = 0; i < measSerCount; i++)
 			{
 				var currentValue = GetHighestValueInCharge(ref source, i);
 				if (currentValue > highestValue) highestValue = currentValue;

@@ -272,10 +272,10 @@ namespace DeviceHandler.ValueFinder
 		{
 			var highestValue = 0.0;
 
-			int sMeasSer;
-			if (!int.TryParse(GetValue(source, "MeasSer"), out sMeasSer)) return 0;
+			int measSerCount;
+			if (!int.TryParse(GetValue(source, "MeasSer"), out measSerCount)) return 0;
 
-			for (var i = 0; i < sMeasSer; i++)
+			for (var i = 0; i < measSerCount; i++)
 			{
 				var currentValue = GetMeasSerXStepXValue(MeasSerXStepX.TestValueTanD, ref source, i.ToString(), "0");
 				if (currentValue > highestValue) highestValue = currentValue;

@@ -21,7 +21,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// The pause section contains the title, the first pause and the pause between tests. Each
         /// call returns the next free row.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             rowNumber = NormDPA75C.PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = NormDPA75C.PrintFirstPause(source, tableInfo, rowNumber);
@@ -38,9 +38,9 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Replaces the stirrer line with the shared inline text.
         /// </summary>
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 }

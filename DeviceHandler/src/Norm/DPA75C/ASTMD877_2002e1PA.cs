@@ -117,7 +117,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Each call returns the next free row, so the call order sets the row order.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
         {
             rowNumber = PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = PrintFirstPause(source, tableInfo, rowNumber);
@@ -130,9 +130,9 @@ namespace DeviceHandler.Norm.DPA75C
             if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0") base.AddStandardSpecificTxt(ref source, ref content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
 
     }

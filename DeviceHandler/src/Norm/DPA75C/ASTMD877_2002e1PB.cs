@@ -236,7 +236,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// Each step returns the next free row number, which the following step uses, so this order
         /// is also the row order.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
         {
             rowNumber = PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = PrintFirstPause(source, tableInfo, rowNumber);
@@ -249,10 +249,10 @@ namespace DeviceHandler.Norm.DPA75C
             if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0") base.AddStandardSpecificTxt(ref source, ref content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
             // Inline text main info uses the variant without the stirrer.
-            PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
 
     }

@@ -20,7 +20,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// The pause section has the title, the first pause and the pause between tests, in that
         /// order. Each call passes on the next row.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             rowNumber = NormDPA75C.PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = NormDPA75C.PrintFirstPause(source, tableInfo, rowNumber);
@@ -37,9 +37,9 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Uses the shared inline text, which has no stirrer line.
         /// </summary>
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
 
     }

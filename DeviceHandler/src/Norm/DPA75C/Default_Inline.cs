@@ -19,7 +19,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// The inline pause section has the title, the first pause and the between-tests pause.
         /// Each call returns the next row number.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             rowNumber = NormDPA75C.PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = NormDPA75C.PrintFirstPause(source, tableInfo, rowNumber);
@@ -36,9 +36,9 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Uses the shared inline text, which has no stirrer line.
         /// </summary>
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 }

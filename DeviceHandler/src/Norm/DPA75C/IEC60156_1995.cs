@@ -81,7 +81,7 @@ namespace DeviceHandler.Norm.DPA75C
             });
         }
 
-        protected override int AddStandardSpeceficPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
         {
             rowNumber = PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = PrintFirstPause(source, tableInfo, rowNumber);
@@ -98,9 +98,9 @@ namespace DeviceHandler.Norm.DPA75C
             content += "\r\n" + Originator.LangHandAss.WithoutStirring + "\r\n\r\n";
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }  
     }
 }

@@ -30,7 +30,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// The pause section contains the title, the first pause and the pause between tests, in
         /// that order. Each call returns the next free row number.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             rowNumber = NormDPA75C.PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = NormDPA75C.PrintFirstPause(source, tableInfo, rowNumber);
@@ -49,9 +49,9 @@ namespace DeviceHandler.Norm.DPA75C
             content += "\r\n" + Originator.LangHandAss.WithoutStirring + "\r\n\r\n";
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 }

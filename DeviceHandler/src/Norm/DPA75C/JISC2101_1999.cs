@@ -37,7 +37,7 @@ namespace DeviceHandler.Norm.DPA75C
         /// <summary>
         /// Each call returns the next row index, and their order is the printed order.
         /// </summary>
-        protected override int AddStandardSpeceficPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, DynamicPDF.TableInfo tableInfo, int rowNumber)
         {
             rowNumber = PrintPauseTitle(tableInfo, rowNumber);
             rowNumber = PrintFirstPause(source, tableInfo, rowNumber);
@@ -50,9 +50,9 @@ namespace DeviceHandler.Norm.DPA75C
             if (ValueFinder.ValueFinder.GetValue(source, "readonly") == "0") base.AddStandardSpecificTxt(ref source, ref content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
-            PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace DeviceHandler.Norm.DPA75C
             base.AddStandardSpecific(source, tableInfo);
         }
 
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             // Each helper takes the next free row index and returns the one after the rows it
             // filled, so the three calls must run in this order.
@@ -37,10 +37,10 @@ namespace DeviceHandler.Norm.DPA75C
             base.AddStandardSpecificTxt(ref source, ref content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
             // Replaces the base text with the inline version, which leaves out the stirrer line.
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 

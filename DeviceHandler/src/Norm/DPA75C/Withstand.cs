@@ -73,9 +73,9 @@ namespace DeviceHandler.Norm.DPA75C
             {
                 row = tableInfo.Rows[rowNr++];
                 row.Cells.Add(new CellInfo(LangHandAss.Template));
-                string meth = ValueFinder.ValueFinder.GetValue(source, "method");
+                string method = ValueFinder.ValueFinder.GetValue(source, "method");
                 // The second argument is true for every method except "1".
-                row.Cells.Add(new CellInfo(Norm.GetNormName(meth), meth != "1") { ColumnSpan = 3 });
+                row.Cells.Add(new CellInfo(Norm.GetNormName(method), method != "1") { ColumnSpan = 3 });
             }
         }
 
@@ -114,7 +114,7 @@ namespace DeviceHandler.Norm.DPA75C
             // before the first test; only the exception matters, not the value.
             try
             {
-                string measser = ValueFinder.ValueFinder.GetValue(source, "measser");
+                ValueFinder.ValueFinder.GetValue(source, "measser");
             }
             catch
             {
@@ -128,15 +128,15 @@ namespace DeviceHandler.Norm.DPA75C
                 return tableInfo;
             }
             #endregion
-            string temp = ValueFinder.ValueFinder.GetValue(source, "temperature");
+            string temperature = ValueFinder.ValueFinder.GetValue(source, "temperature");
             // Drops the last character of the stored temperature before printing; an empty value
             // would throw here.
-            temp = temp.Substring(0, temp.Length - 1);
+            temperature = temperature.Substring(0, temperature.Length - 1);
             //..............temperature
             row = new RowInfo();
             row.Cells.Add(new CellInfo(LangHandAss.Temperature + ":"));
             // Temperature is shown only when stopcause is "0"; otherwise "-.-" stands in.
-            row.Cells.Add(new CellInfo((ValueFinder.ValueFinder.GetValue(source, "stopcause") == "0") ? temp : "-.-", true));
+            row.Cells.Add(new CellInfo((ValueFinder.ValueFinder.GetValue(source, "stopcause") == "0") ? temperature : "-.-", true));
             if (ValueFinder.ValueFinder.GetValue(source, "tempunit") == "0")
             {
                 row.Cells.Add(new CellInfo(LangHandAss.DegreeCelsius));
@@ -333,16 +333,16 @@ namespace DeviceHandler.Norm.DPA75C
 
             // The first piece only gets the height still free in mainTable; each later overflow
             // piece may use the full table height.
-            float lefHeight = mainTable.Height - mainTable.GetRequiredHeight();
-            inTable.Height = lefHeight;
+            float restHeight = mainTable.Height - mainTable.GetRequiredHeight();
+            inTable.Height = restHeight;
 
             do
             {
-                float reqH = inTable.GetRequiredHeight();
+                float needed = inTable.GetRequiredHeight();
                 // Shrinks the piece to its content so the last, short piece leaves no blank space.
-                if (reqH < inTable.Height)
+                if (needed < inTable.Height)
                 {
-                    inTable.Height = reqH;
+                    inTable.Height = needed;
                 }
                 mainTable.Rows.Add().Cells.Add(inTable);
                 // Returns null once every row has been placed, which ends the loop.
@@ -391,11 +391,11 @@ namespace DeviceHandler.Norm.DPA75C
         /// </summary>
         public override void AddStandardSpecificTxt(ref string source, ref string content)
         {
-            AddMainInfoStandrdSpecificText(ref source, ref content);
+            AddMainInfoStandardSpecificText(ref source, ref content);
             content = NormDPA75C.AddTemplateInfoStandardSpecificText(source, content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
             content += LangHandAss.StandardSpecific + "\r\n\r\n";
             //..............Pause:
@@ -427,13 +427,13 @@ namespace DeviceHandler.Norm.DPA75C
             content += LangHandAss.TestValues + "\r\n\r\n";
             // The text output follows the same rules as GenerateTestValueArea and has to be kept
             // in step with it.
-            string temp;
+            string temperature;
 
             #region if no Spawnung-Sweight
             bool IsWithstandPrinted = true;
             try
             {
-                string measser = ValueFinder.ValueFinder.GetValue(source, "measser");
+                ValueFinder.ValueFinder.GetValue(source, "measser");
             }
             catch
             {
@@ -448,13 +448,13 @@ namespace DeviceHandler.Norm.DPA75C
             }
             #endregion
 
-            temp = ValueFinder.ValueFinder.GetValue(source, "temperature");
+            temperature = ValueFinder.ValueFinder.GetValue(source, "temperature");
             // Same last-character trim as the PDF version; an empty temperature throws here.
-            temp = temp.Substring(0, temp.Length - 1);
+            temperature = temperature.Substring(0, temperature.Length - 1);
             //..............Temp
             content += LangHandAss.Temperature + ": \t\t";
             if (ValueFinder.ValueFinder.GetValue(source, "stopcause") == "0")
-                content += temp + " ";
+                content += temperature + " ";
             else
                 content += "-.-" + " ";
             if (ValueFinder.ValueFinder.GetValue(source, "tempunit") == "0")

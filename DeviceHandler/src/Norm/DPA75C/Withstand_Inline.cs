@@ -19,7 +19,7 @@ namespace DeviceHandler.Norm.DPA75C
             base.AddStandardSpecific(source, tableInfo);
         }
 
-        protected override int AddStandardSpeceficPause(string source, TableInfo tableInfo, int rowNumber)
+        protected override int AddStandardSpecificPause(string source, TableInfo tableInfo, int rowNumber)
         {
             // Each helper returns the next free row index, so the three calls must stay in this
             // order.
@@ -37,11 +37,11 @@ namespace DeviceHandler.Norm.DPA75C
             base.AddStandardSpecificTxt(ref source, ref content);
         }
 
-        protected override void AddMainInfoStandrdSpecificText(ref string source, ref string content)
+        protected override void AddMainInfoStandardSpecificText(ref string source, ref string content)
         {
             // Uses the inline text without the stirrer line in place of the settings text from
             // Withstand.
-            NormDPA75C.PrintStandardSpeceficTxtWithoutStirrerForInline(ref source, ref content);
+            NormDPA75C.PrintStandardSpecificTxtWithoutStirrerForInline(ref source, ref content);
         }
     }
 

@@ -41,7 +41,7 @@ namespace DeviceHandler.Norm.DTLC
 
             // The frequency label's indent nests it under the tan δ heading. The LRM/RLM pair
             // keeps the number's direction in right-to-left text.
-            rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo1.Cells.Add(new CellInfo(single.TanDelta1.ToString("0.0000")));
             rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.Percent));
 
@@ -50,7 +50,7 @@ namespace DeviceHandler.Norm.DTLC
 
 
             var rowInfo2 = new RowInfo();
-            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo2.Cells.Add(new CellInfo(single.TanDelta2.ToString("0.0000")));
             rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.Percent));
 
@@ -92,7 +92,7 @@ namespace DeviceHandler.Norm.DTLC
 
             var rowInfo1 = new RowInfo();
 
-            rowInfo1.Cells.Add(new CellInfo( Originator.LangHandAss.At + " " + "\u200E" +single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo1.Cells.Add(new CellInfo( Originator.LangHandAss.At + " " + "\u200E" +single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo1.Cells.Add(new CellInfo(single.TanDelta1.ToString("0.0000")));
             rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.Percent));
 
@@ -101,7 +101,7 @@ namespace DeviceHandler.Norm.DTLC
 
 
             var rowInfo2 = new RowInfo();
-            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo2.Cells.Add(new CellInfo(single.TanDelta2.ToString("0.0000")));
             rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.Percent));
 
@@ -147,7 +147,7 @@ namespace DeviceHandler.Norm.DTLC
             // One line series per GetMeasCounter() count, with one point per series ("measser").
             for (int i = 0; i < NormDTLC.GetMeasCounter(); i++)
             {
-                var lineSeries3 = new IndexedLineSeries(" " + (i + 1).ToString(), chartXAxis, chartYAxis) { Marker = Marker.GetSquare(5) };
+                var series = new IndexedLineSeries(" " + (i + 1).ToString(), chartXAxis, chartYAxis) { Marker = Marker.GetSquare(5) };
 
                 int dataSets;
                 if (!int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out dataSets))
@@ -179,21 +179,21 @@ namespace DeviceHandler.Norm.DTLC
                     }
                 }
 
-                lineSeries3.Values.Add(values);
+                series.Values.Add(values);
 
 
                 // Only the first two lines get fixed colours. Later lines keep the chart's
                 // default.
                 if (i == 0)
                 {
-                    lineSeries3.Color = RgbColor.SteelBlue;
+                    series.Color = RgbColor.SteelBlue;
                 }
                 else if (i == 1)
                 {
-                    lineSeries3.Color = RgbColor.Brown;
+                    series.Color = RgbColor.Brown;
                 }
 
-                chartArea.Series.Add(lineSeries3);
+                chartArea.Series.Add(series);
             }
 
             ChartCalib(source, chart, "Tan Delta %", Originator.LangHandAss.Filling);
@@ -234,7 +234,7 @@ namespace DeviceHandler.Norm.DTLC
         /// <summary>
         /// Ignores the unit and format passed in and always forces percent with four decimals.
         /// </summary>
-        protected override void AddTanDeltaValueText(ref string source, string chargeNr, string stepNr, ref string content, string einheit, string format = "0.000000")
+        protected override void AddTanDeltaValueText(ref string source, string chargeNr, string stepNr, ref string content, string unit, string format = "0.000000")
         {
             base.AddTanDeltaValueText(ref source, chargeNr, stepNr, ref content, Originator.LangHandAss.Percent,"0.0000");
         }

@@ -54,7 +54,7 @@ namespace DeviceHandler.Norm.DTLC
                     {
                         new CellInfo(Originator.LangHandAss.At50Hz.Replace("50", single.Value1.ToString()))
                         {
-                            Indent = (float)11.34
+                            Indent = 11.34F
                         },
                         new CellInfo(single.TanDelta1.ToString("0.000000")),
                         new CellInfo()
@@ -71,7 +71,7 @@ namespace DeviceHandler.Norm.DTLC
                     {
                         new CellInfo(Originator.LangHandAss.At60Hz.Replace("60", single.Value2.ToString()))
                         {
-                            Indent = (float)11.34
+                            Indent = 11.34F
                         },
                         new CellInfo(single.TanDelta2.ToString("0.000000")),
                         new CellInfo()
@@ -87,7 +87,7 @@ namespace DeviceHandler.Norm.DTLC
 
             RowInfo row;
             var rowInfo1 = new RowInfo();
-            rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo1.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value1 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo1.Cells.Add(new CellInfo(single.TanDelta1.ToString("0.000000")));
             rowInfo1.Cells.Add(new CellInfo());
 
@@ -96,7 +96,7 @@ namespace DeviceHandler.Norm.DTLC
 
 
             var rowInfo2 = new RowInfo();
-            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = (float)11.34 });
+            rowInfo2.Cells.Add(new CellInfo(Originator.LangHandAss.At + " " + "\u200E" + single.Value2 + "\u200F" + Originator.LangHandAss.Hz + ":") { Indent = 11.34F });
             rowInfo2.Cells.Add(new CellInfo(single.TanDelta2.ToString("0.000000")));
             rowInfo2.Cells.Add(new CellInfo());
 

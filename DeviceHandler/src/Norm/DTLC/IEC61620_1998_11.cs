@@ -144,10 +144,10 @@ namespace DeviceHandler.Norm.DTLC
         /// Adds only a tan delta heading line in front of the base output and passes the format
         /// through unchanged.
         /// </summary>
-        protected override void AddTanDeltaValueText(ref string source, string chargeNR, string stepNr, ref string content, string einheit, string format = "0.000000")
+        protected override void AddTanDeltaValueText(ref string source, string chargeNR, string stepNr, ref string content, string unit, string format = "0.000000")
         {
             content += Originator.LangHandAss.TanDelta + ":\r\n";
-            base.AddTanDeltaValueText(ref source, chargeNR, stepNr, ref content, einheit, format);
+            base.AddTanDeltaValueText(ref source, chargeNR, stepNr, ref content, unit, format);
         }
 
         private void AddCapacitanceText(ref string source, string chargeNR, string stepNr, ref string content)
