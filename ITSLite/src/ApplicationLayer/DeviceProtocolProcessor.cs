@@ -159,14 +159,14 @@ namespace ITSLite.ApplicationLayer
 			newContainer.LogoPath = currSetting.logoPath;
 			try
 			{
-				using (var sr = new StreamReader(currSetting.logoPath))
-				using (var logo = new System.Drawing.Bitmap(sr.BaseStream))
+				using (var reader = new StreamReader(currSetting.logoPath))
+				using (var logo = new System.Drawing.Bitmap(reader.BaseStream))
 				{
-					float h = logo.HorizontalResolution;
+					float dpi = logo.HorizontalResolution;
 					// This converts the logo width from pixels to centimetres using the image's
 					// horizontal DPI. Example: 300 px at 96 dpi gives 300 * 2.54 / 96 ≈ 7.94.
-					newContainer.LogoSize = (logo.Width * 2.540) / h;
-					sr.Close();
+					newContainer.LogoSize = (logo.Width * 2.540) / dpi;
+					reader.Close();
 				}
 			}
 			catch (Exception ex)
@@ -182,12 +182,12 @@ namespace ITSLite.ApplicationLayer
                 // The bundled banner is used whenever the client logo is switched off. Its path is
                 // relative to the installation path read once from the settings.
                 newContainer.LogoPath = SoftwareInstallationPath + @"\Images\SolretixBannerv2.bmp";
-				using (var sr = new StreamReader(newContainer.LogoPath))
-				using (var logo = new System.Drawing.Bitmap(sr.BaseStream))
+				using (var reader = new StreamReader(newContainer.LogoPath))
+				using (var logo = new System.Drawing.Bitmap(reader.BaseStream))
 				{
-					float h = logo.HorizontalResolution;
-					newContainer.LogoSize = (logo.Width * 2.540) / h;
-					sr.Close();
+					float dpi = logo.HorizontalResolution;
+					newContainer.LogoSize = (logo.Width * 2.540) / dpi;
+					reader.Close();
 				}
 			}
 			catch (Exception ex)
@@ -201,7 +201,7 @@ namespace ITSLite.ApplicationLayer
 			IReportCreator reportCreator = this.GetReportCreator(source);
 			if (reportCreator == null)
 			{
-				this.protPusherController.ShowErrorInfo(this.protPusherController.LangHandlerAssist.Error6, null);
+				this.protPusherController.ShowErrorInfo(this.protPusherController.LangHandlerAssist.NoProtocolForDevice, null);
 				return;
 			}
 
@@ -298,7 +298,7 @@ namespace ITSLite.ApplicationLayer
 			var deviceInfoRes = new string[5];
 			if (!source.Contains("UpdDevInfo"))
 			{
-				throw new Exception(this.protPusherController.LangHandlerAssist.Error1);
+				throw new Exception(this.protPusherController.LangHandlerAssist.WrongDeviceInfo);
 			}
 
 			deviceInfoRes[0] = ValueFinder.GetValue(source, "SerialNo");
@@ -326,7 +326,7 @@ namespace ITSLite.ApplicationLayer
 			var onDeviceProtocols = new string[10];
 			if (!source.Contains("UpdMeasList"))
 			{
-				throw new Exception(this.protPusherController.LangHandlerAssist.Error2);
+				throw new Exception(this.protPusherController.LangHandlerAssist.WrongProtocolList);
 			}
 
 			for (int i = 0; i < 10; i++)
@@ -393,7 +393,7 @@ namespace ITSLite.ApplicationLayer
 	                case "dta":
 	                    // "dpa" and "dta" share one creator family; DeviceInline picks the inline
 	                    // variant over the standard one. Any other prefix yields null, which
-	                    // CreateReports reports as Error6.
+	                    // CreateReports reports as NoProtocolForDevice.
 	                    return inline ? (IReportCreator) new DPA75InlineReportCreator() : new DPA75CReportCreator();
 	                case "dtl":
 	                    return new DTLCReportCreator();

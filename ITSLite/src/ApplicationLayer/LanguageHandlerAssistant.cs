@@ -160,15 +160,15 @@ namespace ITSLite.ApplicationLayer
 
 			this.CanNotDetectedDeviceNr = "Can not detect number of devices";
 			this.CanNotdetectSerialFromDevice = "Can not detect serial from connected device";
-			// Error1 and Error2 are the exception messages that GetDeviceInfo and GetProtocolList
-			// throw when the expected marker is missing.
-			this.Error1 = "Device sent wrong device info. parameter!";
-			this.Error2 = "Device sent wrong protocol list parameter!";
-			this.Error3 = "Connection Error";
+			// WrongDeviceInfo and WrongProtocolList are the exception messages that GetDeviceInfo and
+			// GetProtocolList throw when the expected marker is missing.
+			this.WrongDeviceInfo = "Device sent wrong device info. parameter!";
+			this.WrongProtocolList = "Device sent wrong protocol list parameter!";
+			this.ConnectionError = "Connection Error";
 
-			this.Error5 = "Device connection lost?";
-			// Error6 is shown when no report creator matches the instrument name prefix.
-			this.Error6 = "No Protocol available for this device";
+			this.ConnectionLost = "Device connection lost?";
+			// NoProtocolForDevice is shown when no report creator matches the instrument name prefix.
+			this.NoProtocolForDevice = "No Protocol available for this device";
 		}
 
 		/// <summary>
@@ -343,17 +343,17 @@ namespace ITSLite.ApplicationLayer
 
 		public string CanNotdetectSerialFromDevice { get; private set; }
 
-		public string Error1 { get; private set; }
+		public string WrongDeviceInfo { get; private set; }
 
-		public string Error2 { get; private set; }
+		public string WrongProtocolList { get; private set; }
 
-		public string Error3 { get; private set; }
+		public string ConnectionError { get; private set; }
 
 		public string HandlerLog { get; private set; }
 
-		public string Error5 { get; private set; }
+		public string ConnectionLost { get; private set; }
 
-		public string Error6 { get; private set; }
+		public string NoProtocolForDevice { get; private set; }
 
 		public string ProgramAlreadyRunning { get; private set; }
 

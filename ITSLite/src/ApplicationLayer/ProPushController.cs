@@ -32,9 +32,9 @@ namespace ITSLite.ApplicationLayer
         private Mutex itsLiteMutex;
         private static readonly string SoftwareInstallationPath = Settings.Default.softwareInstallationPath;
 
-        private ProPushController(ProgramRunMode proMo)
+        private ProPushController(ProgramRunMode programMode)
         {
-            ProgramMode = proMo;
+            ProgramMode = programMode;
             InitTray();
         }
 
@@ -42,9 +42,9 @@ namespace ITSLite.ApplicationLayer
 
         public LanguageHandlerAssistant LangHandlerAssist { get; private set; }
 
-        public static void StartProPush(ProgramRunMode proMo)
+        public static void StartProPush(ProgramRunMode programMode)
         {
-            new ProPushController(proMo);
+            new ProPushController(programMode);
         }
 
         #endregion
@@ -217,13 +217,13 @@ namespace ITSLite.ApplicationLayer
         {
             try
             {
-                var pv = new PdfViewerControl();
-                pv.DocumentSource = stream;
+                var pdfViewer = new PdfViewerControl();
+                pdfViewer.DocumentSource = stream;
 
-                var ps = new PrinterSettings();
-                ps.PrinterName = Settings.Default.printDefault;
+                var printerSettings = new PrinterSettings();
+                printerSettings.PrinterName = Settings.Default.printDefault;
 
-                pv.Print(ps, false);
+                pdfViewer.Print(printerSettings, false);
             }
             catch(Exception ex)
             {
@@ -360,8 +360,8 @@ namespace ITSLite.ApplicationLayer
         {
             try
             {
-                OptionView opo = OptionView.StartOption(this);
-                opo.Show();
+                OptionView optionView = OptionView.StartOption(this);
+                optionView.Show();
             }
             catch(Exception ex)
             {
@@ -469,11 +469,11 @@ namespace ITSLite.ApplicationLayer
         {
             try
             {
-                List<string[]> temp = usbHandler.GetDeviceInfo();
+                List<string[]> deviceInfos = usbHandler.GetDeviceInfo();
 
                 DeviceInfoView info = DeviceInfoView.NewDeviceInfoView(this);
                 info.Show();
-                info.InsertInfo(temp);
+                info.InsertInfo(deviceInfos);
             }
             catch(Exception ex)
             {
@@ -490,10 +490,10 @@ namespace ITSLite.ApplicationLayer
         {
             try
             {
-                List<string[]> temp = usbHandler.GetDeviceInfo();
+                List<string[]> deviceInfos = usbHandler.GetDeviceInfo();
 
                 DeviceInfoView info = DeviceInfoView.NewDeviceInfoView(this, left, top);
-                info.InsertInfo(temp);
+                info.InsertInfo(deviceInfos);
             }
             catch(Exception ex)
             {
@@ -584,8 +584,8 @@ namespace ITSLite.ApplicationLayer
                         protHandler.ProcessDeviceOutput(protocol, true, settings.language);
                     }
 
-                    var devAsst = new DeviceHandler.LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
-                    var langAsst = new LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
+                    new DeviceHandler.LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
+                    new LanguageHandlerAssistant(settings.language, MultiLanguage.TextMode.StandardText);
 
                     break;
                 case MultiLanguage.TextMode.MissingText:
@@ -593,23 +593,23 @@ namespace ITSLite.ApplicationLayer
                     foreach(string language in languages)
                         new DeviceProtocolProcessor(this).ProcessDeviceOutput(testProtocols[0], true, language);
 
-                    string tempLang = settings.language;
+                    string userLanguage = settings.language;
                     // The current language is taken out of the list so the loop below switches
                     // only to the other languages. The saved value is put back afterwards.
-                    if(languages.Contains(tempLang))
-                        languages.Remove(tempLang);
+                    if(languages.Contains(userLanguage))
+                        languages.Remove(userLanguage);
 
                     foreach(string language in languages)
                     {
                         settings.language = language;
                         LangHandlerAssist = new LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
-                        var devLangAsst = new DeviceHandler.LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
+                        new DeviceHandler.LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
                     }
                     // Restores the language the user had before the loop, along with its
                     // translators, so the service test leaves the settings unchanged.
-                    settings.language = tempLang;
+                    settings.language = userLanguage;
                     LangHandlerAssist = new LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
-                    var devLangAssist = new DeviceHandler.LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
+                    new DeviceHandler.LanguageHandlerAssistant(settings.language, LangHandlerAssist.LanguageTranslator.CurrentTextMode);
 
 
                     break;

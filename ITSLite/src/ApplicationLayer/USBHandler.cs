@@ -112,7 +112,7 @@ namespace ITSLite.ApplicationLayer
                         _log.LogError(_controller.LangHandlerAssist.CanNotConnSerial + serialNr  + ", ErrorMsg: " + openStatus.ToString());
                         if (userInfos) _controller.ShowErrorInfo(_controller.LangHandlerAssist.CanNotConnSerial +serialNr + "!");
                     }
-                    throw new Exception(_controller.LangHandlerAssist.Error3);
+                    throw new Exception(_controller.LangHandlerAssist.ConnectionError);
                 }
 
 
@@ -584,10 +584,10 @@ namespace ITSLite.ApplicationLayer
             List<string[]> result = new List<string[]>();
             for (int i = 0; i < _openDevices.Count; i++)
             {
-                string outp = GetConnectedDeviceInfo(0);
+                string deviceInfo = GetConnectedDeviceInfo(0);
 
-                if (!String.IsNullOrEmpty(outp))
-                    result.Add(deviceProcessor.GetDeviceInfo(outp));
+                if (!String.IsNullOrEmpty(deviceInfo))
+                    result.Add(deviceProcessor.GetDeviceInfo(deviceInfo));
             }
             return result;
         }
@@ -693,8 +693,8 @@ namespace ITSLite.ApplicationLayer
 
                     string result="";
                     // A device that never answers is given 10 polls, about 3 s.
-                    int ik = 0;
-                    while (device.IsOpen && _runThread && ik++ < 10)
+                    int polls = 0;
+                    while (device.IsOpen && _runThread && polls++ < 10)
                     {
                         Thread.Sleep(300);
                         uint receiveDataBytes = 0;
@@ -741,8 +741,8 @@ namespace ITSLite.ApplicationLayer
 
         private string StartDeviceRequest(string serialNr, string request)
         {
-            int c = 0;
-            return SendToDeviceNoInteruptFast(serialNr, request, ref c);
+            int tryCounter = 0;
+            return SendToDeviceNoInteruptFast(serialNr, request, ref tryCounter);
         }
 
         private string GetDeviceSerialNumber(int deviceNr)
@@ -825,8 +825,8 @@ namespace ITSLite.ApplicationLayer
                 uint bytesWritten = 0;
                 string fullMsg = CRCCalculator.CalculateFullMsg(msg);
                 string readString = "";
-                int ik = 0;
-                while (device.IsOpen && _runThread && ik < 5)
+                int polls = 0;
+                while (device.IsOpen && _runThread && polls < 5)
                 {
                     Thread.Sleep(2000);
                     device.Write(fullMsg, fullMsg.Length, ref bytesWritten);
@@ -850,13 +850,13 @@ namespace ITSLite.ApplicationLayer
                         if (status != FTDI.FT_STATUS.FT_OK)
                         {
                             device.Close();
-                            throw new Exception(_controller.LangHandlerAssist.Error5);
+                            throw new Exception(_controller.LangHandlerAssist.ConnectionLost);
                         }
 
                         device.Read(out readString, receiveDataBytes, ref readBytes);
                         device.Close();
                     }
-                    ik++;
+                    polls++;
                 }
                 device.Close();
                return readString;
@@ -872,7 +872,7 @@ namespace ITSLite.ApplicationLayer
         /// status error reopens and resends the original text. Once tryCounter passes 10, it
         /// returns an empty string.
         /// </summary>
-        private string SendToDeviceNoInteruptFast(string serialNr, string msgk, ref int tryCounter)
+        private string SendToDeviceNoInteruptFast(string serialNr, string msg, ref int tryCounter)
         {
             if (!_runThread) return null;
             if (tryCounter > 10)
@@ -888,11 +888,11 @@ namespace ITSLite.ApplicationLayer
                 if (device == null) return  String.Empty;
                 
                 uint bytesWritten = 0;
-                string msg = CRCCalculator.CalculateFullMsg(msgk);
-                device.Write(msg, msg.Length, ref bytesWritten);
+                string fullMsg = CRCCalculator.CalculateFullMsg(msg);
+                device.Write(fullMsg, fullMsg.Length, ref bytesWritten);
                 string readString = "";
-                int ik = 0;
-                while (device.IsOpen && _runThread && ik < 15)
+                int polls = 0;
+                while (device.IsOpen && _runThread && polls < 15)
                 {
                     Thread.Sleep(500);
                     
@@ -903,7 +903,7 @@ namespace ITSLite.ApplicationLayer
                         device.Close();
                         tryCounter = tryCounter + 1;
                         Thread.Sleep(300);
-                        return SendToDeviceNoInteruptFast(serialNr, msgk, ref tryCounter);
+                        return SendToDeviceNoInteruptFast(serialNr, msg, ref tryCounter);
                     }
 
                     if (receiveDataBytes != 0)
@@ -915,13 +915,13 @@ namespace ITSLite.ApplicationLayer
                         if (status != FTDI.FT_STATUS.FT_OK)
                         {
                             device.Close();
-                            throw new Exception(_controller.LangHandlerAssist.Error5);
+                            throw new Exception(_controller.LangHandlerAssist.ConnectionLost);
                         }
 
                         device.Read(out readString, receiveDataBytes, ref readBytes);
                         device.Close();
                     }
-                    ik++;
+                    polls++;
                 }
                 device.Close();
                 return readString;
