@@ -181,8 +181,7 @@ namespace ITSLite.View
             // Needs exactly 14 digits, e.g. "20150312143000" becomes "12.03.2015"; any other form
             // throws, and this is outside the try above.
             var date = DateTime.ParseExact(info[2], "yyyyMMddHHmmss", null);
-            var sDate = date.ToString("dd.MM.yyyy");
-            lbl.Text = sDate; 
+            lbl.Text = date.ToString("dd.MM.yyyy"); 
             lbl.Left = 280;
             lbl.Top =90; 
             lbl.Size = new Size(100, 15);

@@ -166,7 +166,7 @@ namespace ITSLite.View
             {
                 // existing languages to the language combo box
                 cbLanguage.Items.AddRange(LanguageHandler.GetLanguages().ToArray());
-                // If the stored language is not in the list, nothing is selected and SaveLangauge
+                // If the stored language is not in the list, nothing is selected and SaveLanguage
                 // falls back to "English".
                 cbLanguage.SelectedItem = appSettings.language;
             }
@@ -259,7 +259,7 @@ namespace ITSLite.View
                 this.txtLogo.Text = this.pfdSearchLogo.FileName;
         }
 
-        void CbEnterLogoCheckedChanged(object sender, EventArgs e)
+        void CbInsertLogoCheckedChanged(object sender, EventArgs e)
         {
             if (this.cbInsertLogo.Checked)
             {
@@ -295,7 +295,7 @@ namespace ITSLite.View
             appSettings.savePdf = this.cbSavePDF.Checked;
             SaveProtocolsTextPath(appSettings);          
             appSettings.saveTxt = this.cbSaveTxt.Checked;
-            SaveLangauge(appSettings);
+            SaveLanguage(appSettings);
             appSettings.SplitPath = this.cbPathStyle.Checked;
             SavePrintSetting(appSettings);
 
@@ -318,7 +318,7 @@ namespace ITSLite.View
                 appSettings.printDefault = this.pdPrinter.PrinterSettings.PrinterName;
         }
 
-        private void SaveLangauge(Settings appSettings)
+        private void SaveLanguage(Settings appSettings)
         {
             // Null or empty selection both map to "English".
             if (this.cbLanguage.SelectedItem == null)
@@ -522,7 +522,7 @@ namespace ITSLite.View
             this.cbInsertLogo.TabIndex = 5;
             this.cbInsertLogo.Text = "Include Logo in PDF-File";
             this.cbInsertLogo.UseVisualStyleBackColor = true;
-            this.cbInsertLogo.CheckedChanged += new EventHandler(this.CbEnterLogoCheckedChanged);
+            this.cbInsertLogo.CheckedChanged += new EventHandler(this.CbInsertLogoCheckedChanged);
             // 
             // cbSaveTxt
             // 
