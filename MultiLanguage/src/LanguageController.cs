@@ -18,8 +18,8 @@ namespace MultiLanguage
                 // The first line is skipped; language names come from the second line, while
                 // GetAvaliableLanguagues reads them from the first.
                 reader.ReadLine();
-                var firstLine = reader.ReadLine();
-                var allLanguages = GetLanguages( firstLine );
+                var headerLine = reader.ReadLine();
+                var allLanguages = GetLanguages( headerLine );
 
                 if( allLanguages != null && allLanguages.Count > 0 )
                 {
@@ -39,40 +39,40 @@ namespace MultiLanguage
             while( ( line = objReader.ReadLine() ) != null )
             {
                 var langDictionary = new Dictionary<string, string>();
-                int lKeyNumber;
+                int keyNumber;
 
                 var allParts = line.Split( '\t' );
 
                 // Column 1 holds the key number; rows whose key is missing, unparsable, zero or
                 // negative are skipped.
-                if( allParts.Length > 1 && Int32.TryParse( allParts[ 1 ], out lKeyNumber ) && lKeyNumber > 0 )
+                if( allParts.Length > 1 && Int32.TryParse( allParts[ 1 ], out keyNumber ) && keyNumber > 0 )
                 {
                     // For a duplicate key the first row wins and later rows are ignored.
-                    if( !result.ContainsKey( lKeyNumber ) )
+                    if( !result.ContainsKey( keyNumber ) )
                     {
                         // Translations start at column 13 and repeat every 4 columns, matching the
                         // header layout read by GetLanguages. For example, language 0 is column 13
                         // and language 2 is column 21.
-                        int keyNumber = 13;
+                        int column = 13;
                         // A short row stops early, so that key simply lacks the trailing
                         // languages.
-                        for( int langPos = 0; langPos < allLanguages.Count && keyNumber < allParts.Length; langPos++ )
+                        for( int langPos = 0; langPos < allLanguages.Count && column < allParts.Length; langPos++ )
                         {
                             // Add throws if the header names the same language twice.
-                            langDictionary.Add( allLanguages[ langPos ], allParts[ keyNumber ] );
-                            keyNumber += 4;
+                            langDictionary.Add( allLanguages[ langPos ], allParts[ column ] );
+                            column += 4;
                         }
-                        result.Add( lKeyNumber, langDictionary );
+                        result.Add( keyNumber, langDictionary );
                     }
                 }
             }
             return result;
         }
 
-        private static List<string> GetLanguages( string firstLine )
+        private static List<string> GetLanguages( string headerLine )
         {
             var languages = new List<string>();
-            var languagesWords = firstLine.Split( '\t' );
+            var languagesWords = headerLine.Split( '\t' );
             // Language names sit at columns 13, 17, 21 and so on.
             for( int i = 13; i < languagesWords.Length; i += 4 )
             {
@@ -88,16 +88,15 @@ namespace MultiLanguage
         public static List<string> GetSupportedLanguages( string directory )
         {
             var streamReader = new StreamReader( directory + "\\Files" + "\\supportedLanguages.txt", Encoding.Default );
-            var string1 = streamReader.ReadToEnd();
+            var content = streamReader.ReadToEnd();
             streamReader.Close();
 
             // Carriage returns are removed so that both CRLF and LF line endings split the same
             // way.
-            var string2 = string1.Replace( "\r", "" );
-            var split = string2.Split( '\n' );
+            var lines = content.Replace( "\r", "" ).Split( '\n' );
 
             // Blank and whitespace-only lines are dropped, but kept entries are not trimmed.
-            return split.Where( language => language.Trim().Length != 0 ).ToList();
+            return lines.Where( language => language.Trim().Length != 0 ).ToList();
         }
 
         public static List<string> GetAvaliableLanguagues( string directory )
