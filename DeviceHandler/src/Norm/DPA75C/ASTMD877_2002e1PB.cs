@@ -38,7 +38,7 @@ namespace DeviceHandler.Norm.DPA75C
             IndexedXAxis xAxis = new IndexedXAxis();
             NumericYAxis yAxis = new NumericYAxis();
 
-            PlotArea pArea = chart.PrimaryPlotArea;
+            PlotArea plotArea = chart.PrimaryPlotArea;
             int size;
             // The count is parsed again as an int. A value like "3.5" passes the double check
             // above but returns null here.
@@ -55,7 +55,7 @@ namespace DeviceHandler.Norm.DPA75C
             series.Values.Add(values);
             series.Color = RgbColor.SteelBlue;
             series.Marker = ceTe.DynamicPDF.PageElements.Charting.Marker.GetSquare(5.0f);
-            pArea.Series.Add(series);
+            plotArea.Series.Add(series);
             // Axis titles are the nominal voltage in kV and the filling.
             ChartCalib(source, chart, Originator.LangHandAss.NominalVoltage + " " + Originator.LangHandAss.KV, Originator.LangHandAss.Filling);
             return chart;
@@ -66,10 +66,10 @@ namespace DeviceHandler.Norm.DPA75C
         /// </summary>
         protected override void AddGeneralValueInformation(string source, TableInfo tableInfo)
         {
-            int num;
-            if (!int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out num)) return;
+            int measSerCount;
+            if (!int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out measSerCount)) return;
 
-            if (num < 6) return;
+            if (measSerCount < 6) return;
 
             RowInfo row = new RowInfo();
             tableInfo.Rows.Add(row);
@@ -201,10 +201,10 @@ namespace DeviceHandler.Norm.DPA75C
         /// </summary>
         protected override void AddGeneralValueInformationTxt(ref string source,ref string content)
         {
-            int num;
-            if (!int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out num)) return;
+            int measSerCount;
+            if (!int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out measSerCount)) return;
 
-            if (num < 6) return;
+            if (measSerCount < 6) return;
 
             content += "\r\n";
             content += Originator.LangHandAss.TotalAverage + ":\t\t\t\t";

@@ -48,28 +48,28 @@ namespace DeviceHandler.Norm.DPA75C
             if (success)
             {
 
-                string tempString = ValueFinder.ValueFinder.GetValue(source,"temperature");
+                string temperature = ValueFinder.ValueFinder.GetValue(source,"temperature");
                 // Drops the last character, e.g. a five-character value keeps four. An empty value
                 // makes Substring throw.
-                tempString = tempString.Substring(0,(tempString.Length-1));
+                temperature = temperature.Substring(0,(temperature.Length-1));
                 row = new RowInfo
                 {
                     Cells =
                     {
                         new CellInfo(String.Format("{0}:", Originator.LangHandAss.Temperature)), 
-                        new CellInfo(tempString,true),
+                        new CellInfo(temperature,true),
                         new CellInfo(ValueFinder.ValueFinder.GetValue(source,"tempunit")=="0"?Originator.LangHandAss.DegreeCelsius:Originator.LangHandAss.DegreeFahrenheit)
                     }
                 };
                 tableInfo.Rows.Add(row);
-                int num;
+                int measSerCount;
                 // A count that does not parse adds no value rows, but the status lines still
                 // follow.
-                if (int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out num))
+                if (int.TryParse(ValueFinder.ValueFinder.GetValue(source, "measser"), out measSerCount))
                 {
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < measSerCount; i++)
                     {
-                        // One entry per series, indices 0 to num-1.
+                        // One entry per series, indices 0 to measSerCount-1.
                         NormDPA75C.AddCharge(source, i, tableInfo);
                     }
                 }
