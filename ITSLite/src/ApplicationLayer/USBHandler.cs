@@ -38,7 +38,7 @@ namespace ITSLite.ApplicationLayer
         /// Stores the inline flag per serial, taken from the device info reply. An entry is added
         /// once and never refreshed.
         /// </summary>
-        private readonly Dictionary<String, int> deviceDictionary = new Dictionary<string, int>(); 
+        private readonly Dictionary<String, int> inlineCache = new Dictionary<string, int>(); 
         public USBHandler(ProPushController controller, Log log)
         {
             this._log = log;
@@ -650,19 +650,19 @@ namespace ITSLite.ApplicationLayer
         private void AddToDeviceCache(string serialNr, int inlineValue)
         {
             // Dictionary.Add throws if this serial is already cached.
-            deviceDictionary.Add(serialNr, inlineValue);
+            inlineCache.Add(serialNr, inlineValue);
         }
 
         private int CheckInlineCacheFor(string serialNr)
         {
             int value;
-            deviceDictionary.TryGetValue(serialNr, out value);
+            inlineCache.TryGetValue(serialNr, out value);
             return value;
         }
 
         private bool DeviceInCache(string serialNr)
         {
-            return deviceDictionary.ContainsKey(serialNr);
+            return inlineCache.ContainsKey(serialNr);
         }
 
 

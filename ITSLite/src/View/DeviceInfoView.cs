@@ -19,7 +19,7 @@ namespace ITSLite.View
         /// The one dialog instance; both factory methods reuse it until it is disposed, and the
         /// FormClosed handler clears it.
         /// </summary>
-        private static DeviceInfoView _div;
+        private static DeviceInfoView _deviceInfoView;
 
         private DeviceInfoView(ProPushController controller)
         {
@@ -41,10 +41,10 @@ namespace ITSLite.View
         /// </summary>
         public static DeviceInfoView NewDeviceInfoView(ProPushController control)
         {
-            if (_div == null || _div.IsDisposed)
-                _div = new DeviceInfoView(control);
-            _div.BringToFront();
-            return _div;
+            if (_deviceInfoView == null || _deviceInfoView.IsDisposed)
+                _deviceInfoView = new DeviceInfoView(control);
+            _deviceInfoView.BringToFront();
+            return _deviceInfoView;
         }
 
         /// <summary>
@@ -53,12 +53,12 @@ namespace ITSLite.View
         /// </summary>
         public static DeviceInfoView NewDeviceInfoView(ProPushController control, int left, int top)
         {
-            if (_div == null || _div.IsDisposed)
-                _div = new DeviceInfoView(control);
-            _div.Show();
-            _div.Left = left;
-            _div.Top = top;  
-            return _div;
+            if (_deviceInfoView == null || _deviceInfoView.IsDisposed)
+                _deviceInfoView = new DeviceInfoView(control);
+            _deviceInfoView.Show();
+            _deviceInfoView.Left = left;
+            _deviceInfoView.Top = top;  
+            return _deviceInfoView;
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace ITSLite.View
         private void DeviceInfoViewFormClosed(object sender, FormClosedEventArgs e)
         {
             // Lets the next factory call build a fresh dialog.
-            _div = null;
+            _deviceInfoView = null;
         }
     }
 }

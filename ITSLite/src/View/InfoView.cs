@@ -10,7 +10,7 @@ namespace ITSLite.View
         /// Single shared dialog; there is no FormClosed reset, so the IsDisposed check below is
         /// what replaces it after Close.
         /// </summary>
-        private static InfoView iv;
+        private static InfoView infoView;
         private readonly ProPushController controller;
 
         private InfoView(ProPushController controller)
@@ -21,10 +21,10 @@ namespace ITSLite.View
 
         public static InfoView OpenInfoView(ProPushController controller)
         {
-            if (iv == null || iv.IsDisposed)
-                iv = new InfoView(controller);
-            iv.BringToFront();
-            return iv;
+            if (infoView == null || infoView.IsDisposed)
+                infoView = new InfoView(controller);
+            infoView.BringToFront();
+            return infoView;
         }
 
         private void InitInfoView()
